@@ -85,6 +85,8 @@ namespace Misc
                         string _sEnd = sRootTag.Replace("<", "</");
                         for (int i = 0; i < _sEnd.Length; i++)
                         { b = new byte[2];
+                          b[0] = (byte)((_sEnd[i] >> 8) & 255 ^ m_gArCrypt[j++]);
+                          j = (short)(j % (m_gArCrypt.Length - 1));
                           b[1] = (byte)((_sEnd[i]) & 255 ^ m_gArCrypt[j++]);
                           j = (short)(j % (m_gArCrypt.Length - 1));
                           sw.Write(b, 0, b.Length);
