@@ -280,9 +280,9 @@ namespace DataTACLib
         #region Constructors
         public DataTAC()
         {
-            if (m_sDirApp.IndexOf("file:\\") == 0)
+            if (m_sDirApp.IndexOf("file:\\") == 0 || m_sDirApp.IndexOf("file:/") == 0)
             {
-                m_sDirApp = m_sDirApp.Remove(0, 6);
+                m_sDirApp = m_sDirApp.Remove(0, 5 + (m_sDirApp[5] == '\\' ? 1 : 0));
             }
             MODBUS_MASTER = true;
 
@@ -1214,6 +1214,10 @@ namespace DataTACLib
             }
 
             // get next group of registers to query from modbus
+            if (nQRegister == 0)
+            {
+                GetNextGroupRegToRead(ref nStartRegister, ref nQRegister);
+            }
             ushort nAddress = (ushort)Convert.ToInt32(m_sModbusAddress);
             m_modbus.TreatGroupRegValRequestedBeforeRead(nAddress, false, ref nStartRegister, ref nQRegister);
             ReadModbusRegisters(nAddress, nStartRegister, nQRegister);

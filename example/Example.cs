@@ -1,0 +1,63 @@
+// Does the part of the program that hosts these libraries: creates the board facade, loads
+// Config.xml from its own folder, starts the link to the board, hands the link's events to the
+// facade on its own thread, polls as the host's timer does, identifies the board and saves the
+// registers beside itself.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using DataTACLib;
+using ModbusLib;
+
+namespace Example
+{
+    class Program
+    {
+        static int Main()
+        {
+            string sDir = AppDomain.CurrentDomain.BaseDirectory;
+            DataTAC board = new DataTAC();
+            board.LoadConfig();
+            if (!board.StartComCB())
+            {
+                Console.WriteLine("No link to the board at {0}:{1}", board.m_sHost, board.m_sHostPort);
+                return 1;
+            }
+            ConcurrentQueue<Action> arEvents = new ConcurrentQueue<Action>();
+            board.m_modbus.m_modbusEventHandler.RaiseComReadDoneEvent += (sender, e) => arEvents.Enqueue(() => board.ReadDoneEvent(e.RegisterValues));
+            board.m_modbus.m_modbusEventHandler.RaiseComWriteDoneEvent += (sender, e) => arEvents.Enqueue(() => board.WriteDoneEvent(e));
+            board.FactoryResetDone = DataTAC.FACTORY_RESET.DONE;
+
+            Queue<ushort> arFailed = new Queue<ushort>();
+            DateTime timeEnd = DateTime.Now.AddSeconds(5);
+            while (!(board.HasValidGeneralDataFromBoardAsynchronous() && board.HasValidStatusFromBoardAsynchronous()))
+            {
+                if (DateTime.Now > timeEnd)
+                {
+                    Console.WriteLine("The board does not answer at {0}:{1}", board.m_sHost, board.m_sHostPort);
+                    board.EndCom();
+                    return 1;
+                }
+                Action action;
+                while (arEvents.TryDequeue(out action))
+                {
+                    action();
+                }
+                board.ReadRegistersAsynchronous();
+                board.WriteRegistersAsynchronous();
+                board.CheckReadModbusTimeout(ref arFailed);
+                board.CheckWriteModbusTimeout(ref arFailed);
+                Thread.Sleep(20);
+            }
+            Console.WriteLine("Board ID: {0}", board.GetControlBoardCID());
+            Console.WriteLine("Firmware: {0}", board.m_zalleTo.GetCurrentVS());
+            Console.WriteLine("Serial number: {0}", board.m_zalleTo.GetSerialNumberFromRegistersCB());
+            string sFile = Path.Combine(sDir, "Registers.csv");
+            board.SaveRegisters(sFile);
+            Console.WriteLine("Registers saved in {0}", sFile);
+            board.EndCom();
+            return 0;
+        }
+    }
+}
