@@ -1131,8 +1131,8 @@ namespace DataTACLib
         {
             short numberLow = -1;
             short numberHigh = -1;
-            if (!GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40158, ref numberLow, !MODBUS_MASTER) ||
-                !GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40159, ref numberHigh, !MODBUS_MASTER))
+            if (!GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 49158, ref numberLow, !MODBUS_MASTER) ||
+                !GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 49159, ref numberHigh, !MODBUS_MASTER))
             {
                 return -1;
             }
@@ -2511,9 +2511,8 @@ namespace DataTACLib
 
         public int GetMaintenancePeriodRest(bool b3MonthOr12)
         {
-            // Remaining days = (set - actual) / 24, clamped at 0, e.g. (8553 - 1200) / 24 = 306
-            // after integer division; the + 0.5 comes after the division and is lost in the cast.
-            return (int)(Math.Max(0, GetMaintenancePeriodSet(b3MonthOr12) - GetMaintenancePeriodActual(b3MonthOr12)) / 24 + 0.5);
+            // Remaining days = (set - actual) / 24, clamped at 0 and rounded, e.g. 36 h -> 2 days.
+            return (int)(Math.Max(0, GetMaintenancePeriodSet(b3MonthOr12) - GetMaintenancePeriodActual(b3MonthOr12)) / 24.0 + 0.5);
         }
         public void ResetMaintenanceHours(bool b3MonthOr12)
         {
@@ -3491,6 +3490,7 @@ namespace DataTACLib
                     }
                     else if (m_arRegToSave[nEnd] - m_arRegToSave[nStart] + 1 >= 120) // max 120 registers per query
                     {
+                        i++;
                         break;
                     }
                     i++;
@@ -3814,6 +3814,7 @@ namespace DataTACLib
             }
             if (b32)
             {
+                m_mapRegisterToValueSim32[nReg] = true;
                 if (m_mapRegisterToValueSim.ContainsKey((ushort)(nReg + 1)))
                 {
                     m_mapRegisterToValueSim[(ushort)(nReg + 1)] = nHigh;
@@ -4324,7 +4325,7 @@ namespace DataTACLib
                     }
                     else if (!bBoolean)
                     {
-                        nIndex = sExpression.IndexOf('/', 0);
+                        nIndex = sExpression.LastIndexOf('/');
                         if (nIndex > 0)
                         {
                             dRes = EXP_ERROR_CODE;
@@ -4731,7 +4732,7 @@ namespace DataTACLib
                 }
                 else if (nDigit == '+' || nDigit == '*' || nDigit == '/' || nDigit == 233 || nDigit == '|')
                 {
-                    string sSubExp = sExpression.Substring(nIndexOperand + 1);
+                    string sSubExp = bLeft ? sExpression.Substring(0, nIndexOperand) : sExpression.Substring(nIndexOperand + 1);
                     double d = ComputeExpression(sSubExp, bBoolean, dUnitFactor, valueType, bCheckModbusRegister32);
                     if (d == EXP_ERROR_CODE)
                     {
@@ -4741,7 +4742,7 @@ namespace DataTACLib
                     {
                         sOperand = string.Format("{0:0.0}", d);
                     }
-                    nOffsetExpStart = (short)(sExpression.Length);
+                    nOffsetExpStart = (short)(bLeft ? 0 : sExpression.Length);
                     break;
                 }
                 else if (nDigit != ' ')
