@@ -1,13 +1,14 @@
 // Does the part of the program that hosts these libraries: creates the board facade, loads
 // Config.xml from its own folder, starts the link to the board, hands the link's events to the
-// facade on its own thread, polls as the host's timer does, identifies the board and saves the
-// registers beside itself.
+// facade and the parameter catalogue on its own thread, polls as the host's timer does,
+// identifies the board and saves the registers beside itself.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using DataTACLib;
+using IxteTix;
 using ModbusLib;
 
 namespace Example
@@ -18,6 +19,7 @@ namespace Example
         {
             string sDir = AppDomain.CurrentDomain.BaseDirectory;
             DataTAC board = new DataTAC();
+            dataFunction.DATA_TAC = board;
             board.LoadConfig();
             if (!board.StartComCB())
             {
@@ -25,8 +27,8 @@ namespace Example
                 return 1;
             }
             ConcurrentQueue<Action> arEvents = new ConcurrentQueue<Action>();
-            board.m_modbus.m_modbusEventHandler.RaiseComReadDoneEvent += (sender, e) => arEvents.Enqueue(() => board.ReadDoneEvent(e.RegisterValues));
-            board.m_modbus.m_modbusEventHandler.RaiseComWriteDoneEvent += (sender, e) => arEvents.Enqueue(() => board.WriteDoneEvent(e));
+            board.m_modbus.m_modbusEventHandler.RaiseComReadDoneEvent += (sender, e) => arEvents.Enqueue(() => { board.ReadDoneEvent(e.RegisterValues); dataFunction.ReadDoneEvent(e.RegisterValues); });
+            board.m_modbus.m_modbusEventHandler.RaiseComWriteDoneEvent += (sender, e) => arEvents.Enqueue(() => { board.WriteDoneEvent(e); dataFunction.WriteDoneEvent(e.Address, e.Register); });
             board.FactoryResetDone = DataTAC.FACTORY_RESET.DONE;
 
             Queue<ushort> arFailed = new Queue<ushort>();

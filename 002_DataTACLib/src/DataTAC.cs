@@ -170,7 +170,8 @@ namespace DataTACLib
             DAY_FROM_HOURS,
             RPM,
             TENTH_RPM,
-            REAL
+            REAL,
+            PRESSURE_PREALARM
         };
 
         /// <summary>

@@ -3,8 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System;
 using System.Windows.Input;
-using TAC_S;
-using CPU_COMUNICATION;
 using System.Timers;
 using DataTACLib;
 

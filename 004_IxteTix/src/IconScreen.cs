@@ -83,7 +83,7 @@ namespace IxteTix {
                 // LIST_ICONS must be set whenever a configuration is present, or iterating it
                 // throws.
                 foreach (IconScreen iconScreen in POPUP_CONFIGURED.LIST_ICONS) {
-                    if ((iconScreen.CONDITION == "") || (dataFunction.ComputeExpression(iconScreen.CONDITION) == 1)) {
+                    if ((iconScreen.CONDITION == "") || (dataFunction.ComputeExpression(iconScreen.CONDITION, true) == 1)) {
                         if (iconScreen.NAME == image.Name) {
                             // Icon files are resolved as application resources under the Images
                             // folder.
@@ -102,12 +102,12 @@ namespace IxteTix {
         public virtual void Close(string sButtonName) {
             if (POPUP_CONFIGURED != null) {
                 foreach (ButtonScreen buttonScreen in POPUP_CONFIGURED.LIST_BUTTONS) {
-                    if ((buttonScreen.CONDITION == "") || (dataFunction.ComputeExpression(buttonScreen.CONDITION) == 1)) {
+                    if ((buttonScreen.CONDITION == "") || (dataFunction.ComputeExpression(buttonScreen.CONDITION, true) == 1)) {
                         if (buttonScreen.NAME == sButtonName) {
                             foreach (dataFunction dataFn in buttonScreen.LIST_SETTINGS) {
                                 // Settings whose show condition fails are skipped and left
                                 // unchanged.
-                                if (dataFn.CONDITION_TO_SHOW == "" || dataFunction.ComputeExpression(dataFn.CONDITION_TO_SHOW) == 1.0) {
+                                if (dataFn.CONDITION_TO_SHOW == "" || dataFunction.ComputeExpression(dataFn.CONDITION_TO_SHOW, true) == 1.0) {
                                     // Internal values are stored locally; all others are sent to
                                     // the controller register, as a multi-register write when
                                     // LENGTH exceeds 1.

@@ -270,63 +270,63 @@ namespace IxteTix
                                 // "%", "V" and "RPM" need an exact match.
                                 if (dataNode.Attributes[a].Value.IndexOf("AIRFLOW") > 0)
                                 {
-                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.VALUE_TYPE_AIRFLOW;
+                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.AIRFLOW;
                                 }
                                 else if (dataNode.Attributes[a].Value.IndexOf("FAN_SETPOINT_SUP") > 0)
                                 {
-                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.VALUE_TYPE_FAN_SETPOINT_SUPPLY;
+                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.FAN_SETPOINT_SUP;
                                 }
                                 else if (dataNode.Attributes[a].Value.IndexOf("FAN_SETPOINT_EXH") > 0)
                                 {
-                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.VALUE_TYPE_FAN_SETPOINT_EXHAUST;
+                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.FAN_SETPOINT_EXH;
                                 }
                                 else if (dataNode.Attributes[a].Value.IndexOf("PRESSURE") > 0)
                                 {
-                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.VALUE_TYPE_PRESSURE;
+                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.PRESSURE;
                                 }
                                 else if (dataNode.Attributes[a].Value.IndexOf("TEMPERATURE") > 0)
                                 {
-                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.VALUE_TYPE_TEMPERATURE;
+                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.TEMPERATURE;
                                 }
                                 else if (dataNode.Attributes[a].Value == "%")
                                 {
-                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.VALUE_TYPE_HUMIDITY;
+                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.PERCENT;
                                 }
                                 else if (dataNode.Attributes[a].Value == "V")
                                 {
-                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.VALUE_TYPE_VOLTAGE;
+                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.VOLT;
                                 }
                                 else if (dataNode.Attributes[a].Value.IndexOf("HOUR") > 0)
                                 {
-                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.VALUE_TYPE_HOUR;
+                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.HOUR;
                                 }
                                 else if (dataNode.Attributes[a].Value.IndexOf("MINUTE") > 0)
                                 {
-                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.VALUE_TYPE_MINUTE;
+                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.MINUTE;
                                 }
                                 else if (dataNode.Attributes[a].Value.IndexOf("SECOND") > 0)
                                 {
-                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.VALUE_TYPE_SECOND;
+                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.SECOND;
                                 }
                                 else if (dataNode.Attributes[a].Value.IndexOf("YEAR") > 0)
                                 {
-                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.VALUE_TYPE_YEAR;
+                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.YEAR;
                                 }
                                 else if (dataNode.Attributes[a].Value.IndexOf("MONTH") > 0)
                                 {
-                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.VALUE_TYPE_MONTH;
+                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.MONTH;
                                 }
                                 else if (dataNode.Attributes[a].Value.IndexOf("DAY") > 0)
                                 {
-                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.VALUE_TYPE_DAY;
+                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.DAY;
                                 }
                                 else if (dataNode.Attributes[a].Value == "RPM")
                                 {
-                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.VALUE_TYPE_RPM;
+                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.RPM;
                                 }
                                 else if (dataNode.Attributes[a].Value.IndexOf("REAL") > 0)
                                 {
-                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.VALUE_TYPE_REAL;
+                                    myData.ValueType = DataTACLib.DataTAC.VALUE_TYPE.REAL;
                                 }
                             }
                         }
@@ -619,7 +619,7 @@ namespace IxteTix
             m_nVisible = (short)(bVisible ? 1 : 0);
         }
 
-        public static Double ComputeExpression(string sExpression, bool bBoolean = false, Double dUnitScale = 0, DataTACLib.DataTAC.VALUE_TYPE valueType = DataTAC.VALUE_TYPE.VALUE_TYPE_NONE)
+        public static Double ComputeExpression(string sExpression, bool bBoolean = false, Double dUnitScale = 0, DataTACLib.DataTAC.VALUE_TYPE valueType = DataTAC.VALUE_TYPE.NONE)
         {
             return m_dataTAC.ComputeExpression(sExpression, bBoolean, dUnitScale, valueType, false, null, null);
         }
@@ -632,7 +632,7 @@ namespace IxteTix
             {
                 List<ushort> outListRegisters = new List<ushort>();
                 List<string> outListInternalValues = new List<string>();
-                return m_dataTAC.ComputeExpression(m_sReadOnly, true, 0, DataTAC.VALUE_TYPE.VALUE_TYPE_NONE, false, outListRegisters, outListInternalValues) == 1 &&
+                return m_dataTAC.ComputeExpression(m_sReadOnly, true, 0, DataTAC.VALUE_TYPE.NONE, false, outListRegisters, outListInternalValues) == 1 &&
                     outListRegisters.Count == 0 && outListInternalValues.Count == 0;
             }
             return (m_sReadOnly != "" && dataFunction.ComputeExpression(m_sReadOnly, true) == 1);
@@ -695,7 +695,7 @@ namespace IxteTix
             }
             if (m_type == PARAMETER_TYPE.SN)
             {
-                sValue = GetValueSN();
+                return GetValueSN();
             }
             GetValue(ref dValue, ref sValue);
 
@@ -1008,7 +1008,7 @@ namespace IxteTix
                         sEditingValue = string.Format("{0}{1}{2}", arIm[0], cSeparator, arIm[1]);
                     }
                 }
-                else if (ValueType == DataTAC.VALUE_TYPE.VALUE_TYPE_PRESSURE || ValueType == DataTAC.VALUE_TYPE.VALUE_TYPE_PRESSURE_PREALARM || ValueType == DataTAC.VALUE_TYPE.VALUE_TYPE_HUMIDITY)
+                else if (ValueType == DataTAC.VALUE_TYPE.PRESSURE || ValueType == DataTAC.VALUE_TYPE.PRESSURE_PREALARM || ValueType == DataTAC.VALUE_TYPE.PERCENT)
                 {
                     nMaxLength = 3;
                 }
