@@ -1,15 +1,18 @@
 // Does the part of the program that hosts these libraries: creates the board facade, loads
 // Config.xml from its own folder, starts the link to the board, hands the link's events to the
 // facade and the parameter catalogue on its own thread, polls as the host's timer does,
-// identifies the board and saves the registers beside itself.
+// reads the logged registers, identifies the board and saves the registers and the logged data
+// beside itself.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
+using System.Xml;
 using DataTACLib;
 using IxteTix;
 using ModbusLib;
+using TAClog;
 
 namespace Example
 {
@@ -21,6 +24,9 @@ namespace Example
             DataTAC board = new DataTAC();
             dataFunction.DATA_TAC = board;
             board.LoadConfig();
+            XmlDocument docConfig = new XmlDocument();
+            docConfig.Load(Path.Combine(sDir, "Config.xml"));
+            DataLog.LoadDataLogFromDoc(docConfig);
             if (!board.StartComCB())
             {
                 Console.WriteLine("No link to the board at {0}:{1}", board.m_sHost, board.m_sHostPort);
@@ -33,7 +39,7 @@ namespace Example
 
             Queue<ushort> arFailed = new Queue<ushort>();
             DateTime timeEnd = DateTime.Now.AddSeconds(5);
-            while (!(board.HasValidGeneralDataFromBoardAsynchronous() && board.HasValidStatusFromBoardAsynchronous()))
+            while (!(board.HasValidGeneralDataFromBoardAsynchronous() && board.HasValidStatusFromBoardAsynchronous() && DataLog.ReadDataToSaveCompleted()))
             {
                 if (DateTime.Now > timeEnd)
                 {
@@ -50,6 +56,7 @@ namespace Example
                 board.WriteRegistersAsynchronous();
                 board.CheckReadModbusTimeout(ref arFailed);
                 board.CheckWriteModbusTimeout(ref arFailed);
+                DataLog.ReadDataToSaveIterativelly(board);
                 Thread.Sleep(20);
             }
             Console.WriteLine("Board ID: {0}", board.GetControlBoardCID());
@@ -58,6 +65,9 @@ namespace Example
             string sFile = Path.Combine(sDir, "Registers.csv");
             board.SaveRegisters(sFile);
             Console.WriteLine("Registers saved in {0}", sFile);
+            sFile = Path.Combine(sDir, "DataLog.csv");
+            string sError = DataLog.SaveData(null, sFile, typeof(Program).Assembly.GetName().Version.ToString());
+            Console.WriteLine(sError == "" ? "Logged data saved in {0}" : "Logged data not saved in {0}: {1}", sFile, sError);
             board.EndCom();
             return 0;
         }

@@ -413,9 +413,8 @@ namespace TAClog
                 {
                     if (nValue != m_mapDataReadPrev[m_listDataWrite[m_nIndexDataReadBack].REGISTER])
                     {
-                        // A mismatch is only reported after more than 1000 retries, but the index
-                        // still moves on at once. So a single mismatch normally resets the counter
-                        // and is not listed.
+                        // A mismatch is read again, as a read that has not arrived is, and listed
+                        // once more than 1000 retries have all differed.
                         if (++m_nQTryRead > 1000)
                         {
                             labelInstruction.Text = IxteTix.Properties.Resources.ID_FAILURE_VALUES_MISMATCH;
@@ -428,15 +427,15 @@ namespace TAClog
                         }
                         else
                         {
-                            m_nQTryRead = 0;
+                            m_timerDataReadBack.IsEnabled = true;
                         }
                     }
-                    else
+                    if (!m_timerDataReadBack.IsEnabled)
                     {
                         m_nQTryRead = 0;
+                        m_nIndexDataReadBack++;
+                        m_timerDataReadBack.IsEnabled = (m_nIndexDataReadBack < m_listDataWrite.Count);
                     }
-                    m_nIndexDataReadBack++;
-                    m_timerDataReadBack.IsEnabled = (m_nIndexDataReadBack < m_listDataWrite.Count);
                 }
             }
 
