@@ -1,7 +1,7 @@
 // Does the part of the program that hosts these libraries: creates the board facade, loads
 // Config.xml from its own folder, starts the link to the board, hands the link's events to the
 // facade and the parameter catalogue on its own thread, polls as the host's timer does,
-// reads the logged registers, identifies the board and saves the registers and the logged data
+// identifies the board, reads the logged registers and saves the registers and the logged data
 // beside itself.
 using System;
 using System.Collections.Concurrent;
@@ -39,7 +39,7 @@ namespace Example
 
             Queue<ushort> arFailed = new Queue<ushort>();
             DateTime timeEnd = DateTime.Now.AddSeconds(5);
-            while (!(board.HasValidGeneralDataFromBoardAsynchronous() && board.HasValidStatusFromBoardAsynchronous() && DataLog.ReadDataToSaveCompleted()))
+            while (!DataLog.ReadDataToSaveCompleted())
             {
                 if (DateTime.Now > timeEnd)
                 {
@@ -56,7 +56,10 @@ namespace Example
                 board.WriteRegistersAsynchronous();
                 board.CheckReadModbusTimeout(ref arFailed);
                 board.CheckWriteModbusTimeout(ref arFailed);
-                DataLog.ReadDataToSaveIterativelly(board);
+                if (board.HasValidGeneralDataFromBoardAsynchronous() && board.HasValidStatusFromBoardAsynchronous())
+                {
+                    DataLog.ReadDataToSaveIterativelly(board);
+                }
                 Thread.Sleep(20);
             }
             Console.WriteLine("Board ID: {0}", board.GetControlBoardCID());

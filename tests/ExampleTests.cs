@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Tests
@@ -15,7 +16,7 @@ namespace Tests
             string sBuilt = Path.Combine(sBin, "..", "..", "..", "..", "example", "bin", Path.GetFileName(Path.GetDirectoryName(sBin)), Path.GetFileName(sBin));
             string sDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(sDir);
-            foreach (string sFile in Directory.GetFiles(sBuilt))
+            foreach (string sFile in Directory.GetFiles(sBuilt, "*.*").Where(sFile => !sFile.EndsWith(".csv")))
             {
                 File.Copy(sFile, Path.Combine(sDir, Path.GetFileName(sFile)));
             }
@@ -31,6 +32,7 @@ namespace Tests
                 Assert.Contains("Firmware: 2.5.1.123", sOutput);
                 Assert.Contains("Serial number: 2301004567", sOutput);
                 Assert.Contains("40155;T1;215", File.ReadAllLines(Path.Combine(sDir, "Registers.csv")));
+                Assert.Contains("40155;215", File.ReadAllLines(Path.Combine(sDir, "DataLog.csv")));
             }
             using (Process example = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(sDir, "Example.exe") + "\"") { UseShellExecute = false, RedirectStandardOutput = true }))
             {
