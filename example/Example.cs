@@ -7,6 +7,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
+using DataQCLib;
 using DataTACLib;
 using ModbusLib;
 
@@ -17,8 +18,8 @@ namespace Example
         static int Main()
         {
             string sDir = AppDomain.CurrentDomain.BaseDirectory;
-            DataTAC board = new DataTAC();
-            board.LoadConfig();
+            DataQC board = new DataQC();
+            board.LoadDoc(board.GetConfigXML());
             if (!board.StartComCB())
             {
                 Console.WriteLine("No link to the board at {0}:{1}", board.m_sHost, board.m_sHostPort);

@@ -428,11 +428,10 @@ namespace DataQCLib
                     if (m_bPotentiometer && m_nQnominal > 0)
                     {
                         // The lower voltage point is the customer flow (40100) as a percentage of
-                        // the nominal flow, plus 1, and never below 20. For example, with uValCust
-                        // 300 and Qnominal 450: 1 + (int)(0.5 + 66) = 67. The integer division
-                        // happens before the 0.5 is added, so the result is not truly rounded. The
-                        // check on m_nQnominal > 0 guards against dividing by zero.
-                        int uV = Math.Max(20, 1 + (int)(0.5 + 100 * uValCust / m_nQnominal));
+                        // the nominal flow, rounded, plus 1, and never below 20. For example, with
+                        // uValCust 300 and Qnominal 450: 1 + (int)(0.5 + 66.7) = 68. The check on
+                        // m_nQnominal > 0 guards against dividing by zero.
+                        int uV = Math.Max(20, 1 + (int)(0.5 + 100.0 * uValCust / m_nQnominal));
                         WriteValueCB(uV, 40438, false);
                         WriteValueCB(100, 40439, false);
                         if (uState != 3)

@@ -497,6 +497,13 @@ namespace DataQCLib
             // The result requires both a loaded KW parameter file name and a successful sync.
             return (m_sFileParamNameKW != "") && bSyncOK;
         }
+        // Nothing in the repo says where the KW module's status masks and sync state come from (no
+        // register, no file layout): nothing is read and bSyncOK stays false, so KWCheckA fails.
+        private void RetrieveDataKW(ref ushort cMaskMStatus1, ref ushort cMaskMStatus2, ref bool bSyncOK, ref string sParamSetMessage, bool bKWinOrOut, short nIT)
+        {
+            bSyncOK = false;
+            sParamSetMessage = "KW data cannot be read";
+        }
         public double GetAmpereKW(bool bKWinOrOut)
         {
             // The line current is kW × 1000 / (√3 × V), where V is the nominal 230 or 400 scaled
@@ -533,7 +540,7 @@ namespace DataQCLib
             }
             else
             {
-                if (!m_bInverse) sName = "Extraction image(Phase1)"; else sName = "Inversed extraction image(Phase1))";
+                if (!m_bInverse) sName = "Extraction image(Phase1)"; else sName = "Inversed extraction image(Phase1)";
             }
             try
             {

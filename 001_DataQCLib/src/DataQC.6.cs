@@ -3,6 +3,7 @@ using System.Data.SqlTypes;
 using System.Xml;
 using System.Windows.Forms;
 using System.Data.SqlClient;
+using System.Reflection;
 
 namespace DataQCLib
 {
@@ -10,7 +11,7 @@ namespace DataQCLib
 	{
 		public enum TYPE_BA 
 		{
-			NV = 0,
+			NC = 0,
 			BAP,
 			BAM,
 			BACO,
@@ -23,6 +24,100 @@ namespace DataQCLib
 			USB = 1
 		};
 
+		public bool KWIN
+		{
+			get { return m_bKWin; }
+			set { m_bKWin = value; }
+		}
+		public bool KWOUT
+		{
+			get { return m_bKWout; }
+			set { m_bKWout = value; }
+		}
+		public bool KW_3x230V
+		{
+			get { return m_b3x230V; }
+			set { m_b3x230V = value; }
+		}
+		public bool TQ
+		{
+			get { return m_bTQ; }
+			set { m_bTQ = value; }
+		}
+		public bool NV
+		{
+			get { return m_bNV; }
+			set { m_bNV = value; }
+		}
+		public bool BYPASS_MOD
+		{
+			get { return m_bBypassMod; }
+			set { m_bBypassMod = value; }
+		}
+		public bool AF_BP
+		{
+			get { return m_bAF_BP; }
+			set { m_bAF_BP = value; }
+		}
+		public bool AF_PA
+		{
+			get { return m_bAF_PA; }
+			set { m_bAF_PA = value; }
+		}
+		public bool CT
+		{
+			get { return m_bCT; }
+			set { m_bCT = value; }
+		}
+		public bool CT_SpringReturn
+		{
+			get { return m_bCT_SpringReturn; }
+			set { m_bCT_SpringReturn = value; }
+		}
+		public bool CT_NoSMO
+		{
+			get { return m_bCT_NoSMO; }
+			set { m_bCT_NoSMO = value; }
+		}
+		public bool CO2
+		{
+			get { return m_bCO2; }
+			set { m_bCO2 = value; }
+		}
+		public bool RH
+		{
+			get { return m_bRH; }
+			set { m_bRH = value; }
+		}
+		public bool INVERSE
+		{
+			get { return m_bInverse; }
+			set { m_bInverse = value; }
+		}
+		// The unit has that sensor to test
+		public bool CO2_TO_TEST
+		{
+			get { return m_bCO2; }
+		}
+		public bool RH_TO_TEST
+		{
+			get { return m_bRH; }
+		}
+		// Stored with each test (StepResult): the title attribute, or the file name when it is empty
+		public string AssemblyTitle
+		{
+			get
+			{
+				object[] attributes = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyTitleAttribute), false);
+				if (attributes.Length > 0 && ((AssemblyTitleAttribute)attributes[0]).Title != "")
+					return ((AssemblyTitleAttribute)attributes[0]).Title;
+				return System.IO.Path.GetFileNameWithoutExtension(Assembly.GetExecutingAssembly().CodeBase);
+			}
+		}
+		public string AssemblyVersion
+		{
+			get { return Assembly.GetExecutingAssembly().GetName().Version.ToString(); }
+		}
 		public bool SURFACE_AF_T_SENSOR
 		{
 			get { return m_bSurfaceAFTSensor; }
@@ -30,10 +125,11 @@ namespace DataQCLib
 		}
 		public bool PRESSOSTAT
 		{
-			// True when the flag is set or when the trimmed pressostat image name starts with
+			// True when the flag is set or when the trimmed pressostat image's file name starts with
 			// "NP_", "NR_", "NPUP_" or "NRUP_", so a matching image turns the option on even if
 			// the flag was cleared; setting false does not override it.
-			get { return (m_bPressostat || GetPressostat_Image().Trim().IndexOf("NP_") == 0 || GetPressostat_Image().Trim().IndexOf("NR_") == 0 || GetPressostat_Image().Trim().IndexOf("NPUP_") == 0 || GetPressostat_Image().Trim().IndexOf("NRUP_") == 0); }
+			get { string sFile = GetPressostat_Image(); sFile = sFile.Substring(sFile.LastIndexOf('\\') + 1).Trim();
+				return (m_bPressostat || sFile.IndexOf("NP_") == 0 || sFile.IndexOf("NR_") == 0 || sFile.IndexOf("NPUP_") == 0 || sFile.IndexOf("NRUP_") == 0); }
 			set { m_bPressostat = value; }
 		}
 		public bool POTENTIOMETER

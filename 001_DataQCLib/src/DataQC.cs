@@ -15,7 +15,6 @@ namespace DataQCLib
 {
     public partial class DataQC : DataTAC
     {
-        public short Q_HMI { get; set; } = 0;
                                                      // QC
         private string			m_gDB_QC_User = "qc_user";
         private string			m_gDB_QC_Pswd = "<qc-db-password>";
@@ -351,6 +350,10 @@ namespace DataQCLib
             dataSet = new DataSet();
             dataAdapter.Fill(dataSet, "MC");
             m_dataMC = dataSet.Tables["MC"];
+            dataAdapter = new OleDbDataAdapter("SELECT * FROM [SCH$]", provider);
+            dataSet = new DataSet();
+            dataAdapter.Fill(dataSet, "SCH");
+            m_dataSCH = dataSet.Tables["SCH"];
             dataAdapter = new OleDbDataAdapter("SELECT * FROM [OptionsAirCleaner$]", provider);
             dataSet = new DataSet();
             dataAdapter.Fill(dataSet, "OptionsAirCleaner");
@@ -674,7 +677,7 @@ namespace DataQCLib
                     // The loop counter is post-incremented, so it ends at 26 on timeout; 2 tells
                     // the caller the files never showed up, while 1 means the row was found and 0
                     // means no row matches the board CID.
-                    if (nWaitForFile >= 25)
+                    if (nWaitForFile > 25)
                     {
                         return 2;
                     }
@@ -713,9 +716,7 @@ namespace DataQCLib
                                     sVBFile = sVerPart.Substring(1);
                                 else if (sVerPart.IndexOf("H") == 0)
                                     sVHFile = sVerPart.Substring(1).Replace(".", "");
-                                // This check runs inside the loop over name parts, so it is
-                                // evaluated after each part is parsed and may use values that are
-                                // still empty from a part not yet reached.
+                            }
                                 List<short> arCoeficient = new List<short>();
                                 arCoeficient.Add(1000);
                                 arCoeficient.Add(100);
@@ -746,7 +747,6 @@ namespace DataQCLib
                                         }
                                     }
                                 }
-                            }
                         }
                     }
                     return 1;

@@ -125,7 +125,13 @@ namespace DataTACLib
             TAC5_DG,
             TAC5_DT,
             TAC6,
-            TAC7
+            TAC7,
+            CA,
+            NEXT,
+            VENICE,
+            VENICE_BIG,
+            TYPE_WS,
+            TYPE_HMI
         };
         public enum TYPE_SENSOR
         {
