@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using System.Xml;
+using DataQCLib;
 using DataTACLib;
 using IxteTix;
 using ModbusLib;
@@ -21,9 +22,9 @@ namespace Example
         static int Main()
         {
             string sDir = AppDomain.CurrentDomain.BaseDirectory;
-            DataTAC board = new DataTAC();
+            DataQC board = new DataQC();
             dataFunction.DATA_TAC = board;
-            board.LoadConfig();
+            board.LoadDoc(board.GetConfigXML());
             XmlDocument docConfig = new XmlDocument();
             docConfig.Load(Path.Combine(sDir, "Config.xml"));
             DataLog.LoadDataLogFromDoc(docConfig);
