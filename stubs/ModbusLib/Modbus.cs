@@ -270,8 +270,14 @@ namespace ModbusLib
         {
             lock (m_lock)
             {
-                return (m_requestSending != null && m_requestSending.Function == 6) || m_arRequests.Any(r => r.Function == 6);
+                return WriteWaits(r => true);
             }
+        }
+
+        // Under m_lock: a write that matches waits to be sent or answered.
+        bool WriteWaits(Func<Request, bool> match)
+        {
+            return m_arRequests.Concat(new[] { m_requestSending }).Any(r => r != null && r.Function == 6 && match(r));
         }
 
         /// <summary>
@@ -430,8 +436,7 @@ namespace ModbusLib
         {
             lock (m_lock)
             {
-                if (bCheckWriting && (m_arRequests.Any(r => r.Function == 6 && r.Address == nAddress && r.Register == nRegister) ||
-                    (m_requestSending != null && m_requestSending.Function == 6 && m_requestSending.Address == nAddress && m_requestSending.Register == nRegister)))
+                if (bCheckWriting && WriteWaits(r => r.Address == nAddress && r.Register == nRegister))
                 {
                     return false;
                 }
