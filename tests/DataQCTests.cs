@@ -112,11 +112,13 @@ namespace Tests
                 Unit qc = new Unit();
                 Host host = Link(qc, standIn.WriteConfig());
                 qc.NV = qc.KWOUT = qc.CT = true;
+                qc.RunFan(1, true); // 48001 is checked first and restored last
                 string sStepID = "", sMessage = "";
                 Assert.True(qc.SetQCParam(ref sStepID, ref sMessage));
                 Assert.True(OnBoard(host, standIn.WriteConfig(), 40526, 10, 40589, 0, 40425, 0, 40518, -79, 40508, 25, 40519, 0, 48000, 1, 48001, 1));
                 Assert.True(qc.RestoreParamAfterQC(ref sStepID, ref sMessage));
                 int nRegister = 0, nExpected = 0, nRead = 0;
+                Assert.False(qc.CheckRestoredValues(ref nRegister, ref nExpected, ref nRead)); // 48001 is read before its write goes out
                 Assert.True(host.PumpUntil(() => qc.CheckRestoredValues(ref nRegister, ref nExpected, ref nRead), 10000));
                 Assert.Equal(-1, nRegister);
                 Assert.True(OnBoard(host, standIn.WriteConfig(), 40526, 20, 40589, 5, 40425, 150, 40518, 60, 40508, 30, 40519, 1, 48000, 0, 48001, 0));

@@ -54,6 +54,26 @@ namespace Tests
         }
 
         [Fact]
+        public void IdentifiesTheBoardAfterQueuedWrites()
+        {
+            using (ControlBoardStandIn standIn = new ControlBoardStandIn())
+            {
+                DataTAC board = new DataTAC();
+                Assert.True(board.LoadDoc(standIn.WriteConfig()));
+                Host host = new Host(board);
+                board.UserSpeed(2); // sent, so the two that follow are queued
+                board.UserAuto(1);
+                board.UserBoost(1);
+                Assert.True(host.Start());
+                Assert.False(board.HasValidGeneralDataFromBoardAsynchronous());
+                Assert.True(host.PumpUntil(board.HasValidGeneralDataFromBoardAsynchronous));
+                Assert.Equal(26007, board.GetControlBoardCID());
+                Assert.Equal("2.5.1.123", board.m_zalleTo.GetCurrentVS());
+                board.EndCom();
+            }
+        }
+
+        [Fact]
         public void LoadConfigReadsConfigXmlBesideTheAssemblyAndSavesItsRegisters()
         {
             using (ControlBoardStandIn standIn = new ControlBoardStandIn())
@@ -128,7 +148,7 @@ namespace Tests
         }
 
         [Fact]
-        public void WriteQueueDropsAWriteAfterAQueuedOne()
+        public void WriteQueueDropsOnlyASecondOne()
         {
             QueueBoard board = new QueueBoard();
             XmlDocument doc = new XmlDocument();
@@ -136,11 +156,12 @@ namespace Tests
             board.ParseConfig(doc);
             board.m_modbus.ReadReg(1, 40001, 1, 3); // the link is busy: writes stay queued
             board.UserSpeed(1);
+            board.UserSpeed(1);
             board.UserSpeed(2);
             board.UserAuto(5);
             board.UserAuto(6);
             board.SetKitCA(true);
-            Assert.Equal(new List<ushort> { 40203, 40202, 40202, 40607, 40608 }, board.QUEUED);
+            Assert.Equal(new List<ushort> { 40203, 40203, 40202, 40202, 40607, 40608 }, board.QUEUED);
             Assert.True(board.WritingRegister());
         }
 
@@ -254,6 +275,9 @@ namespace Tests
             Assert.Equal("3.1.0.7", board.m_zalleTo.GetCurrentVS());
             Assert.Equal("1234", board.m_zalleTo.GetSerialNumberFromRegistersCB());
 
+            board.ReadAlarmsInfo(); // a register wanted first, which only a master reads
+            host.Pump();
+            Assert.Equal(1, board.m_modbus.CanSend()); // else its writes wait for a retry's timing
             board.WriteValueToCB(77, 40203, false);
             board.WriteValueToCB(70000, 40700, true);
             short nValue = 0, nHigh = 0;

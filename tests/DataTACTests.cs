@@ -141,6 +141,7 @@ namespace Tests
             Assert.Equal(string.Format("{0:0.0}", 21.5), board.ConvertDataValueToExpression(DataTAC.VALUE_TYPE.TEMPERATURE, 215));
             Assert.Equal("2", board.ConvertDataValueToExpression(DataTAC.VALUE_TYPE.DAY_FROM_HOURS, 36));
             Assert.Equal(425, board.ComputeExpression("21+#40155", false, 0, DataTAC.VALUE_TYPE.TEMPERATURE)); // 210 + raw 215
+            Assert.Equal(new[] { 210.0, 220, 220, 215 }, new[] { "21", "21+1", "1+21", "21.5" }.Select(sExpression => board.ComputeExpression(sExpression, false, 0, DataTAC.VALUE_TYPE.TEMPERATURE)));
         }
 
         [Fact]

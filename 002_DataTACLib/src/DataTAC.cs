@@ -725,6 +725,10 @@ namespace DataTACLib
                         }
                     }
                 }
+                else
+                {
+                    return false;
+                }
 
                 // protect from 0
                 short nDummy = -2;
@@ -1956,7 +1960,7 @@ namespace DataTACLib
                 // write for the register is tested.
                 for (short i = -1, j = (short)(m_arRegistersToWrite.Count - 1); i < 0 && j >= 0; j--)
                 {
-                    if (m_arRegistersToWrite[j] == nRegister && m_arValuesToWrite[j] == 1) // if 2 consecutives writes of 1 (in types of registers), means a reset before pressing on "send"
+                    if (m_arRegistersToWrite[j] == nRegister && m_arValuesToWrite[j] == 1 && nValue == 1) // if 2 consecutives writes of 1 (in types of registers), means a reset before pressing on "send"
                     {
                         return;
                     }
@@ -4240,15 +4244,16 @@ namespace DataTACLib
             bool bIsReserved = false;
             string sParamReserved = "";
             // Converts numeric literals from display units to register units, e.g. 21 with factor
-            // 10 -> 210. Digits following '#' are register IDs and are left alone.
-            for (short i = 0; dUnitFactor != 1 && i < sExpression.Length; i++)
+            // 10 -> 210, the last literal too; a decimal part stays with its literal unless in
+            // boolean mode. Digits following '#' are register IDs and are left alone.
+            for (short i = 0; dUnitFactor != 1 && i <= sExpression.Length; i++)
             {
-                char nDigit = sExpression[i];
+                char nDigit = i < sExpression.Length ? sExpression[i] : ' ';
                 if (nDigit == '#')
                 {
                     bIsReserved = true;
                 }
-                else if (nDigit == '0' || nDigit == '1' || nDigit == '2' || nDigit == '3' || nDigit == '4' || nDigit == '5' || nDigit == '6' || nDigit == '7' || nDigit == '8' || nDigit == '9')
+                else if (nDigit == '0' || nDigit == '1' || nDigit == '2' || nDigit == '3' || nDigit == '4' || nDigit == '5' || nDigit == '6' || nDigit == '7' || nDigit == '8' || nDigit == '9' || (!bBoolean && sParamReserved != "" && (nDigit == '.' || nDigit == ',')))
                 {
                     if (!bIsReserved)
                     {

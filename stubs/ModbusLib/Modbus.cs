@@ -1,9 +1,9 @@
 // Stand-in for the outside library ModbusLib (not in the repo, served by no registry), written
 // from this project's calls into it: a Modbus link over TCP or RTU (serial port, CRC framing).
 // As master it sends the queued reads (functions 3, 4) and writes (function 6) in order on its
-// own thread and keeps what it received; as slave it answers a master's reads from its table and
-// keeps what the master writes (functions 6, 16). Registers are given as 4xxxx numbers; the
-// protocol address is the register less the offset.
+// own thread and keeps what it received and the value of each acknowledged write; as slave it
+// answers a master's reads from its table and keeps what the master writes (functions 6, 16).
+// Registers are given as 4xxxx numbers; the protocol address is the register less the offset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -293,7 +293,7 @@ namespace ModbusLib
 
         /// <summary>
         /// A register asked for through REGISTER_PRIOR and not received yet is read before the
-        /// group that the caller reads next.
+        /// group that the caller reads next (by a master only).
         /// </summary>
         public void TreatGroupRegValRequestedBeforeRead(ushort nAddress, bool bInputRegisters, ref ushort nStartRegister, ref short nCount)
         {
@@ -301,7 +301,7 @@ namespace ModbusLib
             {
                 ushort nPrior = (ushort)REGISTER_PRIOR;
                 REGISTER_PRIOR = 0;
-                if (nPrior > 0 && !(bInputRegisters ? m_mapInput : m_mapHolding).ContainsKey(Key(nAddress, nPrior)))
+                if (MODBUS_MASTER && nPrior > 0 && !(bInputRegisters ? m_mapInput : m_mapHolding).ContainsKey(Key(nAddress, nPrior)))
                 {
                     m_arRequests.Add(new Request { Function = (byte)(bInputRegisters ? 4 : 3), Address = nAddress, Register = nPrior, Count = 1 });
                     Monitor.PulseAll(m_lock);
@@ -391,6 +391,7 @@ namespace ModbusLib
                 }
                 if (request.Function == 6)
                 {
+                    m_mapHolding[Key(request.Address, request.Register)] = request.Value;
                     return new ComWriteDoneEventArgs { Address = request.Address, Register = request.Register };
                 }
                 Dictionary<int, short> mapReceived = request.Function == 4 ? m_mapInput : m_mapHolding;
