@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
 using System.Xml;
 using DataTACLib;
 using IxteTix;
@@ -156,6 +158,27 @@ namespace Tests
             Assert.Equal("250", fn.GetValueSet());
             Assert.False(Parse("<Value Name='P_N' Num='40100'/>").GetLimitValue(ref nLimit, true));
             Assert.Equal(int.MaxValue, nLimit);
+        }
+
+        [Fact]
+        public void NegativeOffsetsAndDecimalLimitsConvertInAnyCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
+            try
+            {
+                dataFunction fn = Parse("<Value Name='P_O' Num='40400' Offset='-40' Min='-20.5'/>");
+                fn.UpdateEditedValue("-10");
+                fn.UpdateValueFromEditing();
+                Assert.Equal("-10", fn.GetValue());
+                int nLimit = 0;
+                Assert.True(fn.GetLimitValue(ref nLimit, false));
+                Assert.Equal(20, nLimit); // 19.5 rounded
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

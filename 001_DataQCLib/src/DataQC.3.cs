@@ -483,7 +483,7 @@ namespace DataQCLib
         {
             DateTime previousEnd = timeEnd;
             int nTimeLabouredMinutes = 0;
-            for (DateTime timeStartComputed = timeStart; timeStartComputed <= timeEnd; timeStartComputed = timeStartComputed.AddDays(1))
+            for (DateTime timeStartComputed = timeStart; timeStartComputed <= timeEnd; timeStartComputed = timeStartComputed.Date.AddDays(1))
             {
                 // Only the first day keeps the caller's time of day. Every later day starts at
                 // midnight, so a job begun Monday 14:05 and ending Tuesday counts Tuesday from
@@ -537,7 +537,7 @@ namespace DataQCLib
                         nTimeLabouredMinutes += (int)(timeStartDuration - timeStartComputed).TotalMinutes;
                     if (timeStartComputed < timeStartDuration && timeEndComputed >= timeEndDuration)
                         nTimeLabouredMinutes += (int)(timeEndDuration - timeStartDuration).TotalMinutes;//13h to 18 => (18-13)
-                    else if (timeStartComputed < timeStartDuration && timeEndComputed < timeEndDuration)
+                    else if (timeStartComputed < timeStartDuration && timeEndComputed < timeEndDuration && timeEndComputed > timeStartDuration)
                         nTimeLabouredMinutes += (int)(timeEndComputed - timeStartDuration).TotalMinutes;//13h to 16 => (16-13)
                     else if (timeStartComputed >= timeStartDuration && timeEndComputed < timeEndDuration)
                         nTimeLabouredMinutes += (int)(timeEndComputed - timeStartComputed).TotalMinutes;//14h to 16 => (16-14)

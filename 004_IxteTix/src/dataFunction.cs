@@ -1105,12 +1105,12 @@ namespace IxteTix
                 dScaleFactor = SCALE_FACTOR;
             }
             // Converts a display value back to a raw register value: (value - OFFSET) / scale,
-            // rounded half away from zero by adding 0.5 with the sign of the input. Commas and
-            // points are both normalised to the current culture's decimal separator before
-            // parsing. Example: "21.5" with OFFSET 0 and scale 0.1 gives 215.5 - 0.5 is not added;
-            // rather 215 + 0.5 = 215.5, truncated to 215; "-21.5" gives -215.5 truncated to -215.
-            int nValue = (int)((Convert.ToDouble(sEditedValue.Replace(",", ".").Replace(".", Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator)) - OFFSET) /
-                                 dScaleFactor + 0.5 * Math.Sign(Convert.ToDouble(sEditedValue)));
+            // rounded half away from zero by adding 0.5 with the sign of that raw value. Commas
+            // and points are both normalised to the current culture's decimal separator before
+            // parsing. Example: "21.5" with OFFSET 0 and scale 0.1 gives 215 + 0.5, truncated to
+            // 215; "-10" with OFFSET -40 and scale 1 gives 30.
+            Double dValue = (Convert.ToDouble(sEditedValue.Replace(",", ".").Replace(".", Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator)) - OFFSET) / dScaleFactor;
+            int nValue = (int)(dValue + 0.5 * Math.Sign(dValue));
             if (m_nBitMask >= 0)
             {
                 // The masked result is narrowed to short, so a mask reaching bit 15 yields a
