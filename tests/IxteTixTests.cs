@@ -126,6 +126,7 @@ namespace Tests
             Assert.Equal("ID_ON", mode.GetPrintedValue(false));
             mode.WriteValue(0);
             Assert.Equal("ID_OFF", mode.GetPrintedValue(false));
+            Assert.Equal(-1, Parse("<Value Name='P_TIME' Num='40022' Type='DISCRETE' Selection='ID_H=3600; ID_PERPETUAL=4294967295'/>").GetDiscreteValues()[1].Value);
 
             dataFunction text = Parse("<Value Name='P_TXT' Num='40300' Type='TEXT' Length='2'/>");
             text.UpdateEditedValue("HEY");
@@ -141,6 +142,12 @@ namespace Tests
             sn.UpdateEditedValue("2301004568");
             sn.UpdateValueFromEditing();
             Assert.Equal("2301004568", sn.GetValue());
+
+            dataFunction ip = Parse("<Value Name='P_IP' Num='40500'/>");
+            ip.TYPE = dataFunction.PARAMETER_TYPE.IP;
+            ip.UpdateEditedValue("10.0.0.70000");
+            ip.UpdateValueFromEditing();
+            Assert.Equal("0.0.0.0", ip.GetValue());
         }
 
         [Fact]

@@ -653,14 +653,15 @@ namespace IxteTix
             else
             {
                 // Entries are "label=value" separated by ';'. Entries without exactly one '=' are
-                // skipped, and labels are translated.
+                // skipped, and labels are translated. A value such as 4294967295 keeps its 32-bit
+                // pattern (-1), as a 32-bit register reads it.
                 foreach (string sValue in m_sDiscreteValues.Split(';'))
                 {
                     KeyValuePair<string, int> myPair;
                     string[] arData = sValue.Split('=');
                     if (arData.Length == 2)
                     {
-                        myPair = new KeyValuePair<string, int>(dataFunction.GetTextTranslated(arData[0].Trim()), Convert.ToInt32(arData[1].Trim()));
+                        myPair = new KeyValuePair<string, int>(dataFunction.GetTextTranslated(arData[0].Trim()), (int)Convert.ToInt64(arData[1].Trim()));
                         listValues.Add(myPair);
                     }
                 }
@@ -903,6 +904,10 @@ namespace IxteTix
                         arIpData[a] = Convert.ToUInt16(arData[a]);
                     }
                     catch (FormatException)
+                    {
+                        bArrayFormatOK = false;
+                    }
+                    catch (OverflowException)
                     {
                         bArrayFormatOK = false;
                     }
@@ -1371,7 +1376,7 @@ namespace IxteTix
                 }
                 catch (System.Resources.MissingManifestResourceException)
                 {
-                    content += sTextID;
+                    content += subTextId.Trim();
                 }
                 catch (System.Resources.MissingSatelliteAssemblyException)
                 {

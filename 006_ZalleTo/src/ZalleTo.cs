@@ -133,56 +133,56 @@ namespace ZalleTo
         }
         public string LookForVH(string sFileSN, string sSN, short nQDigit = 2)
         {
-            // The reader is closed only on the normal path; an exception leaves the file open.
-            var readerSN = new StreamReader(sFileSN);
-            var sLineSN = "";
-            string sVH = "";
-            // The first line must be the tab-separated header; an empty file makes ReadLine return
-            // null and throw.
-            var sHeader = readerSN.ReadLine().Split('\t');
-            short nSNIndex = -1, nVhIndex = -1;
-            for (short i = 0; i < sHeader.Length && (nSNIndex < 0 || nVhIndex < 0); i++)
+            using (var readerSN = new StreamReader(sFileSN))
             {
-                if (sHeader[i] == "sn_edna_format")
+                var sLineSN = "";
+                string sVH = "";
+                // The first line must be the tab-separated header; an empty file makes ReadLine return
+                // null and throw.
+                var sHeader = readerSN.ReadLine().Split('\t');
+                short nSNIndex = -1, nVhIndex = -1;
+                for (short i = 0; i < sHeader.Length && (nSNIndex < 0 || nVhIndex < 0); i++)
                 {
-                    nSNIndex = i;
-                }
-                else if (sHeader[i] == "HW_version" || sHeader[i] == "HWVersion1")
-                {
-                    nVhIndex = i;
-                }
-            }
-            // Reading runs only if both columns were found and differ; otherwise the default
-            // "999.999" is returned.
-            while (nSNIndex >= 0 && nVhIndex >= 0 && nSNIndex != nVhIndex && (sLineSN = readerSN.ReadLine()) != null)
-            {
-                // Contains is a cheap prefilter; the exact match on the trimmed serial number
-                // column follows.
-                if (sLineSN.Contains(sSN))
-                {
-                    var arEntete = sLineSN.Split('\t');
-                    if (nSNIndex < arEntete.Length && arEntete[nSNIndex].Trim() == sSN && nVhIndex < arEntete.Length)
+                    if (sHeader[i] == "sn_edna_format")
                     {
-                        sVH = arEntete[nVhIndex];
-                        break;
+                        nSNIndex = i;
                     }
-                    // A line that contains the serial number without matching the column sets
-                    // "1.0" once; a later exact match still replaces it.
-                    if (sVH.Length == 0)
+                    else if (sHeader[i] == "HW_version" || sHeader[i] == "HWVersion1")
                     {
-                        sVH = "1.0" + (nQDigit == 3 ? ".0" : "");
+                        nVhIndex = i;
                     }
+                }
+                // Reading runs only if both columns were found and differ; otherwise the default
+                // "999.999" is returned.
+                while (nSNIndex >= 0 && nVhIndex >= 0 && nSNIndex != nVhIndex && (sLineSN = readerSN.ReadLine()) != null)
+                {
+                    // Contains is a cheap prefilter; the exact match on the trimmed serial number
+                    // column follows.
+                    if (sLineSN.Contains(sSN))
+                    {
+                        var arEntete = sLineSN.Split('\t');
+                        if (nSNIndex < arEntete.Length && arEntete[nSNIndex].Trim() == sSN && nVhIndex < arEntete.Length)
+                        {
+                            sVH = arEntete[nVhIndex];
+                            break;
+                        }
+                        // A line that contains the serial number without matching the column sets
+                        // "1.0" once; a later exact match still replaces it.
+                        if (sVH.Length == 0)
+                        {
+                            sVH = "1.0" + (nQDigit == 3 ? ".0" : "");
+                        }
 
+                    }
                 }
+                if (sVH.Length == 0)
+                {
+                    // A serial number not found at all gives a very high version, so CheckOldVH
+                    // reports it as not old.
+                    sVH = "999.999" + (nQDigit == 3 ? ".999" : "");
+                }
+                return sVH;
             }
-            if (sVH.Length == 0)
-            {
-                // A serial number not found at all gives a very high version, so CheckOldVH
-                // reports it as not old.
-                sVH = "999.999" + (nQDigit == 3 ? ".999" : "");
-            }
-            readerSN.Close();
-            return sVH;
         }
         public void BuildNumberSN(string sSN, ref List<ushort> arAssociatedRegistersVal)
         {
