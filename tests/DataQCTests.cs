@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -22,6 +23,24 @@ namespace Tests
                 m_nVMinCO2 = 2;
                 m_nVMaxCO2 = 10;
                 m_nMaxCO2 = 2000;
+            }
+        }
+
+        // The sheets LoadData reads from the parameter workbook (Jet, traced), for a TAC7 board
+        class Sheets : DataQC
+        {
+            public Sheets(string sDir, string sFolderTouch)
+            {
+                m_sDirApp = sDir;
+                m_nCIDFromBoard = 26007;
+                m_dataVS = new DataTable();
+                foreach (string sColumn in new[] { "TAC_CID", "App", "EEPROM", "Last", "Boot", "VH_MIN", "Folder VS TACtouch" })
+                    m_dataVS.Columns.Add(sColumn);
+                m_dataVS.Rows.Add("26007", sDir + "\\app.hex", "", "", "", "", sFolderTouch);
+                m_dataAlarms = new DataTable();
+                foreach (string sColumn in new[] { "Alarms", "Cause", "Diagnostic" })
+                    m_dataAlarms.Columns.Add(sColumn);
+                m_dataAlarms.Rows.Add("Filtre d'air", "Filtre", "Changer");
             }
         }
 
@@ -79,10 +98,12 @@ namespace Tests
                 Assert.Equal("COM7", qc.PortRTUWattMeter);
                 Assert.Equal(2.5, qc.TOLLERENCE_PERCENT_V);
                 Assert.Equal(30, qc.TIME_STABLE);
-                // Minutes worked from 13:10 to 13:40: shift 2 (13h-14h) on Monday and on 2/1/2024
+                // Minutes worked from 13:10 to 13:40: shift 2 (13h-14h) on Monday and on 2/1/2024,
+                // then from Monday 13:10 to Tuesday 13:05 (50 + 5)
                 MethodInfo compute = typeof(DataQC).GetMethod("ComputeLabouredTimeInShifts", BindingFlags.NonPublic | BindingFlags.Instance);
                 Assert.Equal(30, compute.Invoke(qc, new object[] { new DateTime(2024, 1, 1, 13, 10, 0), new DateTime(2024, 1, 1, 13, 40, 0) }));
                 Assert.Equal(30, compute.Invoke(qc, new object[] { new DateTime(2024, 1, 2, 13, 10, 0), new DateTime(2024, 1, 2, 13, 40, 0) }));
+                Assert.Equal(55, compute.Invoke(qc, new object[] { new DateTime(2024, 1, 1, 13, 10, 0), new DateTime(2024, 1, 2, 13, 5, 0) }));
                 string sFile = Path.Combine(Path.GetDirectoryName(sConfig), "Registers.csv");
                 Assert.True(host.PumpUntil(() => qc.SaveRegisters(sFile) && File.ReadAllText(sFile).Contains("40101;Qmax;500")));
                 qc.EndCom();
@@ -257,6 +278,37 @@ namespace Tests
                 Assert.True(OnBoard(host, standIn.WriteConfig(), 40223, 0));
                 qc.EndCom();
             }
+        }
+
+        [Fact]
+        public void FindsTheTouchPanelVersions()
+        {
+            string sDir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(sDir);
+            // H2 has no dot; the last file has no H part
+            foreach (string sFile in new[] { "app.hex", "TACtouch_S01.02.03.04_C01_H1.4.pfc", "TACtouch_S01.02.03.05_C01_H2.pfc", "TACtouch_S01.02.03.06_C01.pfc" })
+                File.WriteAllText(Path.Combine(sDir, sFile), "");
+            Sheets qc = new Sheets(sDir, sDir);
+            qc.Q_HMI = 14;
+            Assert.Equal(new[] { "1.4" }, qc.BuildListVersionsHwHMI(26007));
+            Assert.Equal(1, qc.GetVersionInfo());
+            Assert.Equal("01.02.03.04", qc.TACtouchVS);
+            // A missing source folder leaves the panel files in the destination
+            string sConfig = Path.Combine(sDir, "Config.xml");
+            File.WriteAllText(sConfig, string.Format("<Root><Config DirDestVersionHMI=\"{0}/\" /></Root>", sDir));
+            qc = new Sheets(sDir, sDir + "/none/");
+            Assert.True(qc.LoadDoc(sConfig));
+            Assert.StartsWith("Source directory not found", qc.LoadVersionHMI());
+            Assert.Equal(3, Directory.GetFiles(sDir, "*.pfc").Length);
+        }
+
+        [Fact]
+        public void FindsTheCauseOfAnAlarm()
+        {
+            string sCause = "", sDiagnostic = "";
+            new Sheets("", "").GetCauseAndDiagnosticError("STEP_ALARMS", "Filtre d'air", ref sCause, ref sDiagnostic);
+            Assert.Equal("Filtre", sCause);
+            Assert.Equal("Changer", sDiagnostic);
         }
 
         [Fact]

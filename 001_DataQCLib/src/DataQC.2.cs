@@ -54,10 +54,10 @@ namespace DataQCLib
                         string[] arSplited = sFileNameWithPath_.Split('_');
                         foreach (string part in arSplited)
                         {
-                            // Only a part that begins with capital H is taken as a hardware
-                            // version. It must contain at least one dot, because both halves are
-                            // read: "H2.1" gives "2.1", and "H2.1.5" also gives "2.1".
-                            if (part.IndexOf("H") == 0)
+                            // Only a part that begins with capital H and contains a dot is taken
+                            // as a hardware version, because both halves are read: "H2.1" gives
+                            // "2.1", and "H2.1.5" also gives "2.1". "H2" or "HMI" is skipped.
+                            if (part.IndexOf("H") == 0 && part.IndexOf('.') > 0)
                             {
                                 string[] arTmp = part.Substring(1).Split('.');
                                 sVersionH = arTmp[0] + "." + arTmp[1];

@@ -684,7 +684,7 @@ namespace DataQCLib
             // Alarm steps are looked up in the loaded alarm table. Every other step is looked up
             // in the StepFaults sheet of the parameter workbook, matched on the message text.
             if (sStepID == "STEP_ALARMS")
-                arRows = m_dataAlarms.Select(string.Format("Alarms='{0}'", sMessageError));
+                arRows = m_dataAlarms.Select(string.Format("Alarms='{0}'", sMessageError.Replace("'", "''")));
             else // CP_CheckFinalValues and Other From Excel File
             {
                 string sPath = string.Format("{0}\\{1}", m_sFileParamDirTarget, m_sFileParamName);
@@ -695,11 +695,10 @@ namespace DataQCLib
                 DataSet ds = new DataSet();
                 da.Fill(ds, "StepFaults");
                 DataTable dt = ds.Tables["StepFaults"];
-                // A message containing a quote breaks the filter expression. In that case no row
-                // is matched and both outputs stay empty.
+                // A quote in the message is doubled so that it stays inside the filter's literal.
                 try
                 {
-                    arRows = dt.Select(string.Format("Steps='{0}'", sMessageError));
+                    arRows = dt.Select(string.Format("Steps='{0}'", sMessageError.Replace("'", "''")));
                 }
                 catch (System.Data.SyntaxErrorException ex)
                 {

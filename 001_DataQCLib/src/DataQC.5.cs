@@ -159,12 +159,11 @@ namespace DataQCLib
                     string sExtension = "*.pfc";
                     DirectoryInfo Di = new DirectoryInfo(m_sDirDestVersionHMI);
                     FileInfo[] files = Di.GetFiles(sExtension);
-                    // Existing .pfc files are deleted before the source folder is checked. A
-                    // missing source therefore leaves the destination with no firmware files at
-                    // all.
-                    foreach (FileInfo fi in files) System.IO.File.Delete(fi.FullName);
+                    // Existing .pfc files are deleted only once the source folder is found, so a
+                    // missing source leaves the destination's firmware files in place.
                     string sDirSource = dr[m_dataVS.Columns["Folder VS TACtouch"].Ordinal].ToString();
                     if (!Directory.Exists(sDirSource)) return "Source directory not found:" + sDirSource;
+                    foreach (FileInfo fi in files) System.IO.File.Delete(fi.FullName);
                     DirectoryInfo diSource = new DirectoryInfo(sDirSource);
                     FileInfo[] filesSource = diSource.GetFiles(sExtension);
                     foreach (FileInfo fiSource in filesSource)

@@ -301,9 +301,10 @@ namespace DataQCLib
             catch (Exception e)
             {
                 ShowMessage(e.Message);
+                // If reading fails, nothing is run and the file is kept.
+                connectionODBC.Close();
+                return;
             }
-            // If reading fails, this still runs with whatever text was gathered, and the file is
-            // then deleted.
             SqlCommand command = new SqlCommand(sQuerry, connectionODBC);
             // From DataTAC
             ExecuteQuerrySafe(connectionODBC, command);
@@ -669,14 +670,15 @@ namespace DataQCLib
                     short nWaitForFile = 0;
                     // Waits up to about 5 seconds (25 polls of 200 ms) for the staged application
                     // file and, when one is named, the EEPROM file to appear.
-                    while (nWaitForFile++ < 25
-                        && (!File.Exists(m_zalleTo.FILE_APP) || (m_zalleTo.FILE_EEPROM_NAME != "" && !File.Exists(m_zalleTo.FILE_EEPROM))))
+                    while ((!File.Exists(m_zalleTo.FILE_APP) || (m_zalleTo.FILE_EEPROM_NAME != "" && !File.Exists(m_zalleTo.FILE_EEPROM)))
+                        && nWaitForFile++ < 25)
                     {
                         Thread.Sleep(200);
                     }
-                    // The loop counter is post-incremented, so it ends at 26 on timeout; 2 tells
-                    // the caller the files never showed up, while 1 means the row was found and 0
-                    // means no row matches the board CID.
+                    // The files are checked before the counter, so files that show up during the
+                    // last wait still count; the counter is post-incremented, so it ends at 26 on
+                    // timeout. 2 tells the caller the files never showed up, while 1 means the row
+                    // was found and 0 means no row matches the board CID.
                     if (nWaitForFile > 25)
                     {
                         return 2;
@@ -729,9 +731,9 @@ namespace DataQCLib
                                 int nNumVS = ZalleTo.ZalleTo.GetNumVS(sVSFile + "." + sVBFile, arCoeficient);
                                 // Only files whose H part starts with the two digits of m_nQ_HMI
                                 // compete; among those the highest combined S.C number wins. A
-                                // file with no H part, or one shorter than two characters, makes
-                                // Substring throw here.
-                                if (nNumVSHigher < nNumVS && sVHFile.Substring(0, 2) == string.Format("{0}", m_nQ_HMI))
+                                // file with no H part, or one shorter than two characters, is
+                                // skipped.
+                                if (nNumVSHigher < nNumVS && sVHFile.Length >= 2 && sVHFile.Substring(0, 2) == string.Format("{0}", m_nQ_HMI))
                                 {
                                     nNumVSHigher = nNumVS;
                                     m_sTACtouchVS = sVSFile;
