@@ -220,7 +220,7 @@ namespace DataQCLib
             {
                 // Check if already done
                 // If TEST_ID of the last passed test is known, count the failures after it
-                sSelectQuery = "SELECT [TEST_ID] FROM [TEST_DATA] WHERE [STATUS] = 'Passed' AND SERIAL_NUMBER = @sn";
+                sSelectQuery = "SELECT [TEST_ID] FROM [TEST_DATA] WHERE [STATUS] = 'Passed' AND SERIAL_NUMBER = @sn ORDER BY [TEST_ID]";
                 command.CommandText = sSelectQuery;
                 ExecuteQuerrySafe(cnSql, command);
                 da = new SqlDataAdapter(command);
@@ -254,6 +254,7 @@ namespace DataQCLib
             catch (System.Data.SqlClient.SqlException exept)
             {
                 ShowMessage(exept.Message);
+                cnSql.Close();
                 return false;
             }
             sSelectQuery = "SELECT IdCode, CustNr, CustName, RcCode, Label1 FROM TLabelSN01 WHERE SN = @sn";
@@ -299,11 +300,17 @@ namespace DataQCLib
             // With no order number, the unit is accepted after the CID check alone. Parameters are
             // not loaded, options are not decoded and REC_DATA is not updated.
             if (sOrder == "")
+            {
+                cnSql.Close();
                 return true;
+            }
             sTypeRec = "";
             // Also loads m_dataParamRec, which is read just below for the forced barcode.
             if (!GetParameters(ref sResult))
+            {
+                cnSql.Close();
                 return false;
+            }
             sTypeRec = m_sUnitName;
 
             // 11/2017: Check bar-code

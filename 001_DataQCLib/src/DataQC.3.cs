@@ -19,11 +19,11 @@ namespace DataQCLib
         {
             try
             {
-                // Parsed only to reject serial numbers that are not numeric. The query itself uses
-                // the trimmed text.
+                // Parsed only to reject serial numbers that are not numeric or too long for an
+                // integer. The query itself uses the trimmed text.
                 int nSN = Convert.ToInt32(sSerialNumber);
             }
-            catch(FormatException ex)
+            catch(Exception ex) when (ex is FormatException || ex is OverflowException)
             {
                 sResult = "Serial number is not a number";
                 return false;
@@ -50,11 +50,17 @@ namespace DataQCLib
             AddTextParameter(cmd, "@SN", sSerialNumber.Trim());
             System.Data.SqlClient.SqlDataAdapter da = new System.Data.SqlClient.SqlDataAdapter(cmd);
             DataTable data = new DataTable();
-            da.Fill(data);
-            // Fails when the serial number has no row. Only the first row is compared.
-            bool bRes = data.Rows.Count>0 && nKW_CID == Convert.ToInt32(data.Rows[0]["IdCode"].ToString());
-
-            conn.Close();
+            bool bRes = false;
+            try
+            {
+                da.Fill(data);
+                // Fails when the serial number has no row. Only the first row is compared.
+                bRes = data.Rows.Count>0 && nKW_CID == Convert.ToInt32(data.Rows[0]["IdCode"].ToString());
+            }
+            finally
+            {
+                conn.Close();
+            }
             
             // The same placeholder {0} appears twice, so both spots show KWin or KWout.
             if (!bRes)
@@ -90,8 +96,10 @@ namespace DataQCLib
             }
             catch (System.Data.SqlClient.SqlException)
             {
+                conn.Close();
                 return false;
             } 
+            conn.Close();
 
             if (data.Rows.Count==0)
                 return false;
@@ -111,17 +119,18 @@ namespace DataQCLib
             catch (System.Data.SqlClient.SqlException ex)
             {
                 ShowMessage(ex.Message, false);
+                return false;
             }            
 
             string sRequest = "UPDATE REC_DATA SET Comment = @Comment WHERE SERIAL_NUMBER = @SerialNumber";
             System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand(sRequest, conn);
             AddTextParameter(cmd, "@Comment", sComment);
             AddTextParameter(cmd, "@SerialNumber", m_sREC_SN);
-            ExecuteQuerrySafe(conn, cmd);
+            bool bRes = ExecuteQuerrySafe(conn, cmd);
 
             conn.Close();
 
-            return true;
+            return bRes;
         }
 
         public bool UpdatedREC_Data_WithCB_Info()
@@ -135,6 +144,7 @@ namespace DataQCLib
             catch (System.Data.SqlClient.SqlException ex)
             {
                 ShowMessage(ex.Message, false);
+                return false;
             }            
 
             string sRequest = string.Format("UPDATE REC_DATA SET SOFTWARE_VERSION = {0}, TAC4_CID = '{1}', EDNA_SERIAL_NUMBER = @EdnaSerialNumber, BOOTLOADER_VERSION = {2}, SOFTWARE_BUILD_VERSION = {3} WHERE SERIAL_NUMBER = @SerialNumber",
@@ -142,11 +152,11 @@ namespace DataQCLib
             System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand(sRequest, conn);
             AddTextParameter(cmd, "@EdnaSerialNumber", m_zalleTo.GetSerialNumberFromRegistersCB());
             AddTextParameter(cmd, "@SerialNumber", m_sRecSN);
-            ExecuteQuerrySafe(conn, cmd);
+            bool bRes = ExecuteQuerrySafe(conn, cmd);
 
             conn.Close();
 
-            return true;
+            return bRes;
         }
 
         public void PrintLabelHMI()
@@ -316,7 +326,8 @@ namespace DataQCLib
                 sRequest = string.Format("INSERT INTO ASSEMBLY_DATA (SERIAL_NUMBER, START_DATE_TIME) VALUES (@SerialNumber, '{0}')", sDateStart_db);
             else
                 sRequest = string.Format("UPDATE ASSEMBLY_DATA SET START_DATE_TIME = '{0}', ASSEMBLY_TIME={1} WHERE SERIAL_NUMBER = @SerialNumber",
-                    sDateStart_db, Math.Abs(Convert.ToInt32(data.Rows[data.Rows.Count-1]["ASSEMBLY_TIME"].ToString())));
+                    sDateStart_db, data.Rows[data.Rows.Count-1]["ASSEMBLY_TIME"].ToString() != "" ?
+                    Math.Abs(Convert.ToInt32(data.Rows[data.Rows.Count-1]["ASSEMBLY_TIME"].ToString())) : 0);
             cmd = new System.Data.SqlClient.SqlCommand(sRequest, conn);
             AddTextParameter(cmd, "@SerialNumber", m_sREC_SN);
             ExecuteQuerrySafe(conn, cmd);
@@ -568,6 +579,7 @@ namespace DataQCLib
             catch (System.Data.SqlClient.SqlException ex)
             {
                 ShowMessage(ex.Message, false);                
+                return -1;
             }
 
             string sRequest = "";

@@ -588,12 +588,13 @@ namespace DataQCLib
                     // <digit>" is found; the split below works on the original m_sUnitName.
                     for (; str44004String.IndexOf("  ") >= 0; str44004String = str44004String.Replace("  ", " ")) ;
 
-                    // Splits the unit name at the first " <digit>", trying digits 0 to 9 in that
-                    // order. For example, "AHU X 450 HP" gives "AHU X", 450 and "HP". A
-                    // non-numeric middle part is written as 0.
+                    // Splits the unit name at the first " <digit>", whichever digit it is. For
+                    // example, "AHU X 450 HP 2" gives "AHU X", 450 and "HP 2". A non-numeric
+                    // middle part is written as 0.
                     int startIndex = -1;
-                    for (short i = 0; startIndex < 0 && i < 10; i++)
-                        startIndex = m_sUnitName.IndexOf(string.Format(" {0}", i));
+                    for (int i = 0; startIndex < 0 && i + 1 < m_sUnitName.Length; i++)
+                        if (m_sUnitName[i] == ' ' && m_sUnitName[i + 1] >= '0' && m_sUnitName[i + 1] <= '9')
+                            startIndex = i;
 
                     if (startIndex >= 0)
                     {
