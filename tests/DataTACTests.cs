@@ -156,6 +156,8 @@ namespace Tests
             Assert.Equal(5, board.ComputeExpression("10-2-3"));
             Assert.Equal(9, board.ComputeExpression("(1+2)*3"));
             Assert.Equal(DataTAC.EXP_ERROR_CODE, board.ComputeExpression("4/0"));
+            Assert.Equal(6, board.ComputeExpression("6|0")); // a zero right operand is only an error for '/'
+            Assert.Equal(0, board.ComputeExpression("6" + (char)233 + "0"));
             Assert.Equal(DataTAC.EXP_ERROR_CODE, board.ComputeExpression("#txt+1"));
             Assert.Equal(0, board.GetInternalValueInteger("txt"));
             Assert.Equal(0, board.ComputeExpression(""));

@@ -3540,9 +3540,9 @@ namespace DataTACLib
         }
         public bool SaveRegisters(string sFile)
         {
+            StreamWriter sw = null;
             try
             { //Pass the filepath and filename to the StreamWriter Constructor
-                StreamWriter sw = null;
                 if (File.Exists(sFile))
                 {
                     sw = new StreamWriter(sFile, false);
@@ -3598,6 +3598,10 @@ namespace DataTACLib
             {
                 Console.WriteLine("The file could not be written:");
                 Console.WriteLine(e.Message);
+                if (sw != null)
+                {
+                    sw.Close();
+                }
                 return false;
             }
             return true;
@@ -3708,15 +3712,20 @@ namespace DataTACLib
                         {
                             m_mapRegisterToValueSim.Add(nReg, nVal);
                         }
+                        if (Is32bitsRegister(nReg))
+                        {
+                            m_mapRegisterToValueSim32[nReg] = true;
+                        }
                     }
                 }
             }
             else if (sFile.ToLower().LastIndexOf(".csv") == sFile.Length - 4)
             {
+                StreamReader sr = null;
                 try
                 {
                     //Pass the file path and file name to the StreamReader constructor
-                    StreamReader sr = File.OpenText(sFile);
+                    sr = File.OpenText(sFile);
                     char[] delimiterChars = { ';' };
                     char[] delimiterLine = { ' ' };
                     char[] delimiterValue = { '.' };
@@ -3802,6 +3811,13 @@ namespace DataTACLib
                     Console.WriteLine(e.Message);
                     MessageBox.Show(e.Message);
                     return false;
+                }
+                finally
+                {
+                    if (sr != null)
+                    {
+                        sr.Close();
+                    }
                 }
             }
             return true;
@@ -4361,7 +4377,7 @@ namespace DataTACLib
                                 dRes = EXP_ERROR_CODE;
                                 dLeft = ComputeOperand(sExpression, nIndex, ref nLeftIndexStart, true, bBoolean, dUnitFactor, valueType, bCheckModbusRegister32);
                                 dRight = ComputeOperand(sExpression, nIndex, ref nRightIndexStart, false, bBoolean, dUnitFactor, valueType, bCheckModbusRegister32);
-                                if (dLeft != EXP_ERROR_CODE && dRight != EXP_ERROR_CODE && dRight != 0)
+                                if (dLeft != EXP_ERROR_CODE && dRight != EXP_ERROR_CODE)
                                 {
                                     dRes = (uint)dLeft & (uint)dRight;
                                 }
@@ -4379,7 +4395,7 @@ namespace DataTACLib
                                     dRes = EXP_ERROR_CODE;
                                     dLeft = ComputeOperand(sExpression, nIndex, ref nLeftIndexStart, true, bBoolean, dUnitFactor, valueType, bCheckModbusRegister32);
                                     dRight = ComputeOperand(sExpression, nIndex, ref nRightIndexStart, false, bBoolean, dUnitFactor, valueType, bCheckModbusRegister32);
-                                    if (dLeft != EXP_ERROR_CODE && dRight != EXP_ERROR_CODE && dRight != 0)
+                                    if (dLeft != EXP_ERROR_CODE && dRight != EXP_ERROR_CODE)
                                     {
                                         dRes = (uint)dLeft | (uint)dRight;
                                     }
