@@ -69,12 +69,12 @@ namespace Tests
         [Fact]
         public void SavesVersionPartsAndBoardValuesWhileNoBoardTakesTheCachedValues()
         {
-            Load("<Register Num='1' Save='1'/><Register Num='3' Save='1'/><Register Num='4' Save='1'/><Register Num='40155' Log='1'/><Register Num='40101' Length='2' Save='1'/>");
+            Load("<Register Num='1' Save='1'/><Register Num='3' Save='1'/><Register Num='4' Save='1'/><Register Num='40155' Log='1'/><Register Num='40101' Length='2' Save='1'/><Register Save='1'/>");
             m_board.SetSimValue(40155, 215, false);
             m_board.SetSimValue(40101, 70000, true);
             DataLog.ReadDataToSaveIterativelly(m_board);
             m_board.SetSimValue(40155, 216, false);
-            Assert.Equal(new[] { "1;2", "3;7", "4;0", "40155;216", "40101;70000" }, Save(m_board));
+            Assert.Equal(new[] { "1;2", "3;7", "4;0", "40155;216", "40101;70000", "0;0" }, Save(m_board)); // no Num: register 0
             Assert.Equal("40155;215", Save(null)[3]);
             DataLog.UpdateDataToSaveIterativelly(m_board);
             Assert.Equal("40155;216", Save(null)[3]);

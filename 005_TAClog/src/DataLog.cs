@@ -155,9 +155,10 @@ namespace TAClog
 
         public static string SaveData(DataTAC dataTAC, string sFile, string sVersionApp)
         {
+            StreamWriter streamWriter = null;
             try
             {
-                StreamWriter streamWriter = File.CreateText(sFile);
+                streamWriter = File.CreateText(sFile);
 
                 try
                 {
@@ -173,13 +174,12 @@ namespace TAClog
                 {
                     // Registers 4 and below take their value from the parts of sVersionApp, not
                     // from the controller. For "2.1.7", register 1 gives 2, register 3 gives 7,
-                    // and register 4 gives "0" because the string has only three parts. Register 0
-                    // gives index -1, which falls in the range check and throws inside Split
-                    // indexing.
+                    // and register 4 gives "0" because the string has only three parts. Register 0,
+                    // also the register of an entry without Num, has no part and gives "0" too.
                     if (dataLog.REGISTER <= 4)
                     {
                         string[] sVersionSplit = sVersionApp.Split('.');
-                        streamWriter.WriteLine("{0};{1}", dataLog.REGISTER, dataLog.REGISTER - 1 < sVersionSplit.Length ? sVersionSplit[dataLog.REGISTER - 1] : "0");
+                        streamWriter.WriteLine("{0};{1}", dataLog.REGISTER, dataLog.REGISTER > 0 && dataLog.REGISTER - 1 < sVersionSplit.Length ? sVersionSplit[dataLog.REGISTER - 1] : "0");
                     }
                     else
                     {
@@ -212,6 +212,10 @@ namespace TAClog
             {
                 // Any failure, including a missing directory or a bad version string, is returned
                 // as its message instead of thrown. An empty string means the file was written.
+                if (streamWriter != null)
+                {
+                    streamWriter.Close();
+                }
                 return e.Message;
             }
 

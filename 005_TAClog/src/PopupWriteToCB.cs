@@ -110,9 +110,10 @@ namespace TAClog
             // mode 2, which the parser may refine to 3 or 4.
             nOptionCSV = (short)((dlg.FilterIndex == 2) ? 1 : 2);
             m_sFileSaved = dlg.FileName;
+            StreamReader sr = null;
             try
             {
-                StreamReader sr = File.OpenText(m_sFileSaved);
+                sr = File.OpenText(m_sFileSaved);
                 char[] charSeparators = new char[] { '\t' };
                 char[] charSeparatorsSpace = new char[] { ' ' };
                 char[] charSeparatorsDate = new char[] { '/' };
@@ -186,10 +187,9 @@ namespace TAClog
                     ushort nRegister = 0;
                     ushort nNValue = 1;
                     int nValue = 0;
-                    // A non-numeric cell leaves the defaults in place (register 0, value 0), so a
-                    // bad row can still add register 0 to the map. Only FormatException is caught
-                    // here; an overflow or a missing column reaches the outer catch and closes the
-                    // popup.
+                    // A row with a blank or non-numeric cell is skipped. Only FormatException is
+                    // caught here; an overflow or a missing column reaches the outer catch and
+                    // closes the popup.
                     try
                     {
                         nRegister = (ushort)Convert.ToInt32(valueLine[0]);
@@ -198,6 +198,7 @@ namespace TAClog
                     }
                     catch (FormatException)
                     {
+                        continue;
                     }
                     // If a register appears twice, the first value in the file wins.
                     if (!m_mapDataReadPrev.ContainsKey(nRegister))
@@ -271,6 +272,10 @@ namespace TAClog
                 MessageBox.Show(ex.Message, "The file could not be read!");
                 Close("labelCancel");
             }
+            finally
+            {
+                if (sr != null) sr.Close();
+            }
         }
 
         private void Image_MouseDown(object sender, MouseButtonEventArgs e)
@@ -314,9 +319,8 @@ namespace TAClog
             while ((m_nIndexDataWrite < m_listDataSave.Count) && bFound)
             {
                 int nValue = 0;
-                // A read that is not yet complete does not advance the index past the caller; the
-                // loop increments anyway, so the register is skipped on this pass, and the counter
-                // only resets after a successful read.
+                // A read that is not yet complete ends this tick and the same register is read
+                // again on the next; the counter only resets after a successful read.
                 if (!IxteTix.dataFunction.DATA_TAC.GetRegisterValue(ref nValue, m_listDataSave[m_nIndexDataWrite].REGISTER, (m_listDataSave[m_nIndexDataWrite].LENGTH == 2), 3)) // not finished
                 {
                     if (++m_nQTryRead > 2000000)
@@ -329,6 +333,7 @@ namespace TAClog
 
                         return;
                     }
+                    bFound = false;
                 }
                 else
                 {
@@ -349,8 +354,8 @@ namespace TAClog
                         m_timerDataWrite.Interval = new TimeSpan((long)(10000 * m_listDataSave[m_nIndexDataWrite].DELAY_NEXT_WRITE));
                         bFound = false;
                     }
+                    m_nIndexDataWrite++;
                 }
-                m_nIndexDataWrite++;
             }
             bWriteFinished |= (m_nIndexDataWrite >= m_listDataSave.Count);
             // make a second try
