@@ -26,7 +26,7 @@ namespace ZalleTo
         string m_sFileAppName = "";          //!< nom du fichier de programme de l'application
         string m_sFileEepromName = "";          //!< nom du fichier de programme de l'eeprom
         string m_sLastVersion = "";      //!< VS de la derniere version
-        string m_sVHMmin = "";           //!< VH minimum supporté
+        string m_sVHMin = "";           //!< VH minimum supporté
         string m_sVH = "";               //!< Version Materiel
 
 
@@ -57,7 +57,7 @@ namespace ZalleTo
         public string FILE_APP_NAME { get { return m_sFileAppName; } set { m_sFileAppName = value; } }
         public string FILE_EEPROM_NAME { get { return m_sFileEepromName; } set { m_sFileEepromName = value; } }
         public string LAST_VERSION { get { return m_sLastVersion; } set { m_sLastVersion = value; } }
-        public string VH_MIN { get { return m_sVHMmin; } set { m_sVHMmin = value; } }
+        public string VH_MIN { get { return m_sVHMin; } set { m_sVHMin = value; } }
         public string VH { get { return m_sVH; } set { m_sVH = value; } }
         #endregion
 
@@ -80,8 +80,7 @@ namespace ZalleTo
                 }
                 else
                 {
-                    int n3;
-                    n3 = Convert.ToInt32(arVH[2]);
+                    var n3 = Convert.ToInt32(arVH[2]);
                     return n1 * 1000000 + n2 * 1000 + n3;
                 }
             }
@@ -160,10 +159,10 @@ namespace ZalleTo
                     // column follows.
                     if (sLineSN.Contains(sSN))
                     {
-                        var arEntete = sLineSN.Split('\t');
-                        if (nSNIndex < arEntete.Length && arEntete[nSNIndex].Trim() == sSN && nVhIndex < arEntete.Length)
+                        var arColumns = sLineSN.Split('\t');
+                        if (nSNIndex < arColumns.Length && arColumns[nSNIndex].Trim() == sSN && nVhIndex < arColumns.Length)
                         {
-                            sVH = arEntete[nVhIndex];
+                            sVH = arColumns[nVhIndex];
                             break;
                         }
                         // A line that contains the serial number without matching the column sets
@@ -308,7 +307,7 @@ namespace ZalleTo
         public bool CheckOldVH()
         {
             // True when the hardware version is below the minimum supported version.
-            return GetNumVH(m_sVH) < GetNumVH(m_sVHMmin);
+            return GetNumVH(m_sVH) < GetNumVH(m_sVHMin);
         }
         public bool CheckGoodVS()
         {
@@ -325,6 +324,6 @@ namespace ZalleTo
             return m_nVerBuild;
         }
         #endregion
-        #endregion Classe version
+        #endregion Classe zalleTo
     }
 }
