@@ -1,5 +1,4 @@
 using System;
-using System.Security.Cryptography;
 using System.IO;
 using System.Xml;
 using System.Windows;
@@ -21,12 +20,12 @@ namespace Misc
 
             using (FileStream sr = new FileStream(sFileName, FileMode.Open, FileAccess.Read, FileShare.None))
             {
-                byte[] cdigi  = new byte[2];
+                byte[] arBytes  = new byte[2];
                 // пока длина потока больше 0 
                 short i = 0;  
-                while (sr.Read(cdigi, 0, cdigi.Length) == cdigi.Length)
+                while (sr.Read(arBytes, 0, arBytes.Length) == arBytes.Length)
                 {
-                    xml = xml + (char)(((int)(byte)(cdigi[0] ^ m_gArCrypt[i++]) << 8) + (int)(byte)(cdigi[1] ^ m_gArCrypt[i < m_gArCrypt.Length ? i++ : 0]));
+                    xml = xml + (char)(((arBytes[0] ^ m_gArCrypt[i++]) << 8) + (arBytes[1] ^ m_gArCrypt[i < m_gArCrypt.Length ? i++ : 0]));
                     i = (short)(i % (m_gArCrypt.Length - 1));
                 }
             }
@@ -54,7 +53,7 @@ namespace Misc
         public static void Write(System.Xml.XmlDocument doc, string sFileName, string sRootTag="", string sEndPart = "", short nIndexPart = 0)
         {
             short j = 0;
-            int nX = 0, nY = 0, nIt = 0;
+            int nX = 0, nY = 0;
 
             FileStream sw = null;
             try
@@ -82,12 +81,12 @@ namespace Misc
                 {
                     if ((doc.OuterXml.Substring(0, ++nY).IndexOf(sEndPart) >= 0) && (doc.OuterXml.Substring(0, nY).IndexOf(sEndPart) == nY - sEndPart.Length))
                     {
-                        string _sEnd = sRootTag.Replace("<", "</");
-                        for (int i = 0; i < _sEnd.Length; i++)
+                        string sEndTag = sRootTag.Replace("<", "</");
+                        for (int i = 0; i < sEndTag.Length; i++)
                         { b = new byte[2];
-                          b[0] = (byte)((_sEnd[i] >> 8) & 255 ^ m_gArCrypt[j++]);
+                          b[0] = (byte)((sEndTag[i] >> 8) & 255 ^ m_gArCrypt[j++]);
                           j = (short)(j % (m_gArCrypt.Length - 1));
-                          b[1] = (byte)((_sEnd[i]) & 255 ^ m_gArCrypt[j++]);
+                          b[1] = (byte)((sEndTag[i]) & 255 ^ m_gArCrypt[j++]);
                           j = (short)(j % (m_gArCrypt.Length - 1));
                           sw.Write(b, 0, b.Length);
                         }
@@ -114,7 +113,7 @@ namespace Misc
                         sRootTag = "";
                     }
                 }
-                else if (sRootTag == "")
+                else
                 {
                     if (nX++ < nY) continue;
                 }
