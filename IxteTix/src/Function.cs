@@ -1,10 +1,4 @@
 using System.Collections.Generic;
-using System.Windows.Controls;
-using System.Windows.Media.Animation;
-using System;
-using System.Windows.Input;
-using System.Timers;
-using DataTACLib;
 
 namespace IxteTix {
     public class Function {

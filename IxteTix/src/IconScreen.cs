@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
-using System.Windows.Media.Animation;
 using System.Windows;
-using DataTACLib;
 
 namespace IxteTix {
     public class IconScreen {

@@ -1,15 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Windows;
-using System.Windows.Controls;
 using DataTACLib;
 using System.Xml;
-using System.Windows.Input;
-using System.Windows.Controls.Primitives;
-using System.Windows.Threading;
-using System.Windows.Automation.Peers;
-using System.Windows.Automation;
-using System.ComponentModel;
 using System.Text.RegularExpressions;
 using System.IO.Ports;
 using System.Threading;
