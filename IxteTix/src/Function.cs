@@ -30,12 +30,12 @@ namespace IxteTix {
         protected Function() {
         }
 
-        Function(string sType, string sCondition, string sImage, string sDescription, bool bSingleSection) {
+        Function(string sType, string sCondition, string sImage, string sDescription, bool bSingleSelection) {
             NAME_ID = sType;
             m_sCondition = sCondition;
             m_sSourceImage = sImage;
             DESCRIPTION_ID = sDescription;
-            m_bSingleSelection = bSingleSection;
+            m_bSingleSelection = bSingleSelection;
         }
 
 
@@ -95,7 +95,7 @@ namespace IxteTix {
                      dataFunction.DATA_TAC.ComputeExpression(m_mapSectionCondition[section.Key], true) == 1.0) {
                     // Remember where this section starts in the output so its header can be
                     // inserted in front of its parameters afterwards.
-                    short nCountAPG_Section = (short)listDataFunction.Count;
+                    short nSectionStart = (short)listDataFunction.Count;
                     foreach (dataFunction dataFn in sectionListDataFunction) {
                         if (dataFn.IsParameterVisible(bForReport)) {
                             listDataFunction.Add(dataFn);
@@ -119,12 +119,12 @@ namespace IxteTix {
 
                     // A header is added only for a named section that contributed at least one
                     // visible parameter, so empty sections and the unnamed section get no header.
-                    if (section.Key != "" && nCountAPG_Section < (short)listDataFunction.Count) {
+                    if (section.Key != "" && nSectionStart < (short)listDataFunction.Count) {
                         dataFunction dataFn = new dataFunction(dataFunction.PARAMETER_TYPE.SECTION, section.Key, m_mapSectionDescription.ContainsKey(section.Key) ? m_mapSectionDescription[section.Key] : "");
                             // A section counts as user visible unless its visible flag was given
                             // as "0"; a missing entry means visible.
                             dataFn.SetUserVisible((m_mapSectionVisible.ContainsKey(section.Key) == false) || m_mapSectionVisible[section.Key] != "0");
-                        listDataFunction.Insert((int)nCountAPG_Section, dataFn);
+                        listDataFunction.Insert((int)nSectionStart, dataFn);
                     }
                 }
             }

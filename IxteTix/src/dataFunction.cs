@@ -816,32 +816,32 @@ namespace IxteTix
             // The default is int.MaxValue for a max and int.MinValue for a min, so a missing limit
             // never clamps.
             nLimitValue = bMinOrMax ? Int32.MaxValue : Int32.MinValue;
-            string sContext = "";
+            string sLimit = "";
             if (bMinOrMax)
             {
-                sContext = m_sMaxValue;
+                sLimit = m_sMaxValue;
             }
             else
             {
-                sContext = m_sMinValue;
+                sLimit = m_sMinValue;
             }
             // "#name" reads an internal value; "#number" reads that register directly with this
             // parameter's length. Any other non-empty text is an expression converted to raw
             // units.
-            if (sContext.Trim().IndexOf('#') == 0)
+            if (sLimit.Trim().IndexOf('#') == 0)
             {
-                if (m_dataTAC.IsInternalValue(sContext.Substring(1)))
+                if (m_dataTAC.IsInternalValue(sLimit.Substring(1)))
                 {
-                    nLimitValue = Convert.ToInt32(m_dataTAC.GetInternalValue(sContext.Substring(1)));
+                    nLimitValue = Convert.ToInt32(m_dataTAC.GetInternalValue(sLimit.Substring(1)));
                 }
                 else
                 {
-                    return m_dataTAC.GetRegisterValue(ref nLimitValue, Convert.ToUInt16(sContext.Substring(1)), m_nLength == 2, 3);
+                    return m_dataTAC.GetRegisterValue(ref nLimitValue, Convert.ToUInt16(sLimit.Substring(1)), m_nLength == 2, 3);
                 }
             }
-            else if (sContext != "")
+            else if (sLimit != "")
             {
-                nLimitValue = ConvertExpressionToDataValue(sContext, true);
+                nLimitValue = ConvertExpressionToDataValue(sLimit, true);
             }
             else
             {
@@ -999,10 +999,10 @@ namespace IxteTix
                 {
                     nMaxLength = 4;
                     sRegexFilter = string.Format("[^0-9-{0}-]", cSeparator);
-                    string[] arIm = sEditingValue.Split(cSeparator);
-                    if (arIm.Length > 2)
+                    string[] arParts = sEditingValue.Split(cSeparator);
+                    if (arParts.Length > 2)
                     {
-                        sEditingValue = string.Format("{0}{1}{2}", arIm[0], cSeparator, arIm[1]);
+                        sEditingValue = string.Format("{0}{1}{2}", arParts[0], cSeparator, arParts[1]);
                     }
                 }
                 else if (ValueType == DataTAC.VALUE_TYPE.PRESSURE || ValueType == DataTAC.VALUE_TYPE.PRESSURE_PREALARM || ValueType == DataTAC.VALUE_TYPE.PERCENT)
@@ -1617,9 +1617,9 @@ namespace IxteTix
             {
                 return;
             }
-            foreach (KeyValuePair<int, int> portRegVal in mapRegValRec)
+            foreach (KeyValuePair<int, int> regVal in mapRegValRec)
             {
-                ushort nRegister = (ushort)portRegVal.Key;
+                ushort nRegister = (ushort)regVal.Key;
                 // A register is dropped only after its write was confirmed (state 1), so a read
                 // arriving before the write completes does not clear it.
                 if (m_mapModified.ContainsKey(nRegister) && m_mapModified[nRegister] == 1)
