@@ -124,7 +124,7 @@ namespace IxteTix {
                             // A section counts as user visible unless its visible flag was given
                             // as "0"; a missing entry means visible.
                             dataFn.SetUserVisible((m_mapSectionVisible.ContainsKey(section.Key) == false) || m_mapSectionVisible[section.Key] != "0");
-                        listDataFunction.Insert((int)nSectionStart, dataFn);
+                        listDataFunction.Insert(nSectionStart, dataFn);
                     }
                 }
             }

@@ -906,7 +906,7 @@ namespace IxteTix
                 }
                 for (short a = 0; bArrayFormatOK && a < arData.Length; a++)
                 {
-                    m_dataTAC.WriteValueToCB((int)arIpData[a], (ushort)(REGISTER + a), false);
+                    m_dataTAC.WriteValueToCB(arIpData[a], (ushort)(REGISTER + a), false);
                     if (!m_mapModified.ContainsKey((ushort)(REGISTER + a)))
                     {
                         m_mapModified.Add((ushort)(REGISTER + a), 0);
@@ -958,7 +958,7 @@ namespace IxteTix
 
                 for (short a = 0; a < LENGTH; a++)
                 {
-                    m_dataTAC.WriteValueToCB((int)(listData[a]), (ushort)(REGISTER + a), false);
+                    m_dataTAC.WriteValueToCB(listData[a], (ushort)(REGISTER + a), false);
                     if (!m_mapModified.ContainsKey((ushort)(REGISTER + a)))
                     {
                         m_mapModified.Add((ushort)(REGISTER + a), 0);
