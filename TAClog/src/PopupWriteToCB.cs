@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.IO;
-using System.Windows.Shapes;
-using System.Windows.Controls;
 using System.Windows.Threading;
 using IxteTix;
 
