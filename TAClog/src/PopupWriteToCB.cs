@@ -294,14 +294,14 @@ namespace TAClog
         private void timerDataWrite_Tick(object sender, EventArgs e)
         {
             m_timerDataWrite.Interval = new TimeSpan(10000);
-            if (IxteTix.dataFunction.DATA_TAC.m_modbus == null)
+            if (dataFunction.DATA_TAC.m_modbus == null)
             {
                 m_timerDataWrite.IsEnabled = false;
                 return;
             }
             // While the link is still busy writing, the tick retries after 1 tick instead of
             // reading.
-            if (IxteTix.dataFunction.DATA_TAC.m_modbus.IsWriting())
+            if (dataFunction.DATA_TAC.m_modbus.IsWriting())
             {
                 m_timerDataWrite.Interval = new TimeSpan(1);
                 return;
@@ -309,7 +309,7 @@ namespace TAClog
             }
             m_timerDataWrite.IsEnabled = false;
 
-            labelInstruction.Text = String.Format("{0} {1}/3 - {2}. {3}", IxteTix.Properties.Resources.ID_STEP, Convert.ToInt32(IxteTix.dataFunction.DATA_TAC.GetInternalValue("DATA_WRITE_STEP")), IxteTix.Properties.Resources.DATA_WRITE, IxteTix.Properties.Resources.ID_OPERATION_RUNNING);
+            labelInstruction.Text = String.Format("{0} {1}/3 - {2}. {3}", IxteTix.Properties.Resources.ID_STEP, Convert.ToInt32(dataFunction.DATA_TAC.GetInternalValue("DATA_WRITE_STEP")), IxteTix.Properties.Resources.DATA_WRITE, IxteTix.Properties.Resources.ID_OPERATION_RUNNING);
 
             bool bWriteFinished = false;
             bool bFound = true;
@@ -318,13 +318,13 @@ namespace TAClog
                 int nValue = 0;
                 // A read that is not yet complete ends this tick and the same register is read
                 // again on the next; the counter only resets after a successful read.
-                if (!IxteTix.dataFunction.DATA_TAC.GetRegisterValue(ref nValue, m_listDataSave[m_nIndexDataWrite].REGISTER, (m_listDataSave[m_nIndexDataWrite].LENGTH == 2), 3)) // not finished
+                if (!dataFunction.DATA_TAC.GetRegisterValue(ref nValue, m_listDataSave[m_nIndexDataWrite].REGISTER, (m_listDataSave[m_nIndexDataWrite].LENGTH == 2), 3)) // not finished
                 {
                     if (++m_nQTryRead > 2000000)
                     {
                         bWriteFinished = true;
                         labelInstruction.Text = IxteTix.Properties.Resources.ID_FAILURE_TIMEOUT;
-                        IxteTix.dataFunction.DATA_TAC.SetInternalValue("DATA_WRITE_STEP", "-1", false);
+                        dataFunction.DATA_TAC.SetInternalValue("DATA_WRITE_STEP", "-1", false);
                         progressWrite.Visibility = Visibility.Collapsed;
                         imageCross.Visibility = Visibility.Visible;
 
@@ -347,7 +347,7 @@ namespace TAClog
                         // Every register actually written is remembered so that only these are
                         // verified during read-back.
                         m_listDataWrite.Add(m_listDataSave[m_nIndexDataWrite]);
-                        IxteTix.dataFunction.DATA_TAC.WriteValueToCB(m_mapDataReadPrev[m_listDataSave[m_nIndexDataWrite].REGISTER], m_listDataSave[m_nIndexDataWrite].REGISTER, m_listDataSave[m_nIndexDataWrite].LENGTH == 2);
+                        dataFunction.DATA_TAC.WriteValueToCB(m_mapDataReadPrev[m_listDataSave[m_nIndexDataWrite].REGISTER], m_listDataSave[m_nIndexDataWrite].REGISTER, m_listDataSave[m_nIndexDataWrite].LENGTH == 2);
                         m_timerDataWrite.Interval = new TimeSpan((long)(10000 * m_listDataSave[m_nIndexDataWrite].DELAY_NEXT_WRITE));
                         bFound = false;
                     }
@@ -365,7 +365,7 @@ namespace TAClog
                 {
                     bWriteFinished = false;
                     m_nIndexDataWrite = 0;
-                    IxteTix.dataFunction.DATA_TAC.m_modbus.ResetReceivedValues();
+                    dataFunction.DATA_TAC.m_modbus.ResetReceivedValues();
                     m_timerDataWrite.Interval = new TimeSpan(0, 0, 5);
                 }
             }
@@ -379,7 +379,7 @@ namespace TAClog
                 m_nQTryRead = 0;
                 // DATA_WRITE_STEP counts the three phases shown as "step n/3"; -1 marks a timeout
                 // and -2 a mismatch.
-                IxteTix.dataFunction.DATA_TAC.SetInternalValue("DATA_WRITE_STEP", string.Format("{0}", Convert.ToInt32(IxteTix.dataFunction.DATA_TAC.GetInternalValue("DATA_WRITE_STEP")) + 1), false);
+                dataFunction.DATA_TAC.SetInternalValue("DATA_WRITE_STEP", string.Format("{0}", Convert.ToInt32(dataFunction.DATA_TAC.GetInternalValue("DATA_WRITE_STEP")) + 1), false);
             }
         }
 
@@ -390,17 +390,17 @@ namespace TAClog
         {
             m_timerDataReadBack.IsEnabled = false;
 
-            labelInstruction.Text = String.Format("{0} {1}/3 - {2}", IxteTix.Properties.Resources.ID_STEP, Convert.ToInt32(IxteTix.dataFunction.DATA_TAC.GetInternalValue("DATA_WRITE_STEP")), IxteTix.Properties.Resources.ID_READ_BACK_VALUES);
+            labelInstruction.Text = String.Format("{0} {1}/3 - {2}", IxteTix.Properties.Resources.ID_STEP, Convert.ToInt32(dataFunction.DATA_TAC.GetInternalValue("DATA_WRITE_STEP")), IxteTix.Properties.Resources.ID_READ_BACK_VALUES);
             
             int nValue = 0;
             if (m_nIndexDataReadBack < m_listDataWrite.Count)
             {
-                if (!IxteTix.dataFunction.DATA_TAC.GetRegisterValue(ref nValue, m_listDataWrite[m_nIndexDataReadBack].REGISTER, (m_listDataWrite[m_nIndexDataReadBack].LENGTH == 2), 3)) // not finished
+                if (!dataFunction.DATA_TAC.GetRegisterValue(ref nValue, m_listDataWrite[m_nIndexDataReadBack].REGISTER, (m_listDataWrite[m_nIndexDataReadBack].LENGTH == 2), 3)) // not finished
                 {
                     if (++m_nQTryRead > 10000)
                     {
                         labelInstruction.Text = IxteTix.Properties.Resources.ID_FAILURE_TIMEOUT;
-                        IxteTix.dataFunction.DATA_TAC.SetInternalValue("DATA_WRITE_STEP", "-1", false);
+                        dataFunction.DATA_TAC.SetInternalValue("DATA_WRITE_STEP", "-1", false);
                         progressWrite.Visibility = Visibility.Collapsed;
                         imageCross.Visibility = Visibility.Visible;
 
@@ -423,7 +423,7 @@ namespace TAClog
                             listReadBackError.Visibility = Visibility.Visible;
                             if (listReadBackError.Items.Count == 0) listReadBackError.Items.Add(IxteTix.Properties.Resources.ID_FAILURE_VALUES_MISMATCH_LIST);
                             listReadBackError.Items.Add(String.Format("{0}\t{1}:{2} , {3}:{4}", m_listDataWrite[m_nIndexDataReadBack].REGISTER,IxteTix.Properties.Resources.ID_VALUE_EXPECTED, m_mapDataReadPrev[m_listDataWrite[m_nIndexDataReadBack].REGISTER], IxteTix.Properties.Resources.ID_VALUE_READ, nValue));
-                            IxteTix.dataFunction.DATA_TAC.SetInternalValue("DATA_WRITE_STEP", "-2", false);
+                            dataFunction.DATA_TAC.SetInternalValue("DATA_WRITE_STEP", "-2", false);
                             progressWrite.Visibility = Visibility.Collapsed;
                             imageCross.Visibility = Visibility.Visible;
                         }
@@ -458,14 +458,14 @@ namespace TAClog
 
                 // The board is reset only if something was written. With nothing written the tick
                 // counter starts at 500, so the reset step ends on its first tick.
-                if (m_listDataWrite.Count>0) IxteTix.dataFunction.DATA_TAC.DoReset(1);
+                if (m_listDataWrite.Count>0) dataFunction.DATA_TAC.DoReset(1);
 
                 m_nTickResetCB = (short)((m_listDataWrite.Count > 0) ? 0 : 500);
                 m_timerResetCB.IsEnabled = true;
                 m_timeResetStart = DateTime.Now;
-                IxteTix.dataFunction.DATA_TAC.SetInternalValue("DATA_WRITE_STEP", string.Format("{0}", Convert.ToInt32(IxteTix.dataFunction.DATA_TAC.GetInternalValue("DATA_WRITE_STEP")) + 1), false);
+                dataFunction.DATA_TAC.SetInternalValue("DATA_WRITE_STEP", string.Format("{0}", Convert.ToInt32(dataFunction.DATA_TAC.GetInternalValue("DATA_WRITE_STEP")) + 1), false);
 
-                labelInstruction.Text = String.Format("{0} {1}/3 - {2}", IxteTix.Properties.Resources.ID_STEP, Convert.ToInt32(IxteTix.dataFunction.DATA_TAC.GetInternalValue("DATA_WRITE_STEP")), IxteTix.Properties.Resources.ID_RESET_CB);
+                labelInstruction.Text = String.Format("{0} {1}/3 - {2}", IxteTix.Properties.Resources.ID_STEP, Convert.ToInt32(dataFunction.DATA_TAC.GetInternalValue("DATA_WRITE_STEP")), IxteTix.Properties.Resources.ID_RESET_CB);
             }
         }
 
@@ -484,8 +484,8 @@ namespace TAClog
             if (m_timerResetCB.IsEnabled==false)
             {
                 m_timeResetStart = DateTime.Now;
-                IxteTix.dataFunction.DATA_TAC.ResetCom();
-                IxteTix.dataFunction.DATA_TAC.SetInternalValue("DATA_WRITE_STEP", string.Format("{0}", Convert.ToInt32(IxteTix.dataFunction.DATA_TAC.GetInternalValue("DATA_WRITE_STEP")) + 1), false);
+                dataFunction.DATA_TAC.ResetCom();
+                dataFunction.DATA_TAC.SetInternalValue("DATA_WRITE_STEP", string.Format("{0}", Convert.ToInt32(dataFunction.DATA_TAC.GetInternalValue("DATA_WRITE_STEP")) + 1), false);
             }
         }
         private string m_sFileSaved = "";
@@ -505,6 +505,6 @@ namespace TAClog
         private int m_nTotalTime = 0;
         private int m_nCurrentTime = 0;
         private DateTime m_timeResetStart = DateTime.Now;
-        protected string m_sDirApp = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().CodeBase);
+        protected string m_sDirApp = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().CodeBase);
     }
 }
