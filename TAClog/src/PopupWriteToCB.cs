@@ -72,7 +72,7 @@ namespace TAClog
             imageRectOK.ImageSource = new BitmapImage(new Uri("pack://application:,,,/TAClog;component/Images/btn_two_row.png"));
             // After the sequence ends the OK caption is set to "OK", so the same button then just
             // closes the popup instead of starting another write.
-            if (labelOK.Text.ToString() == "OK")
+            if (labelOK.Text == "OK")
             {
                 this.Close("labelOK");
 
@@ -348,7 +348,7 @@ namespace TAClog
                         // verified during read-back.
                         m_listDataWrite.Add(m_listDataSave[m_nIndexDataWrite]);
                         dataFunction.DATA_TAC.WriteValueToCB(m_mapDataReadPrev[m_listDataSave[m_nIndexDataWrite].REGISTER], m_listDataSave[m_nIndexDataWrite].REGISTER, m_listDataSave[m_nIndexDataWrite].LENGTH == 2);
-                        m_timerDataWrite.Interval = new TimeSpan((long)(10000 * m_listDataSave[m_nIndexDataWrite].DELAY_NEXT_WRITE));
+                        m_timerDataWrite.Interval = new TimeSpan(10000 * m_listDataSave[m_nIndexDataWrite].DELAY_NEXT_WRITE);
                         bFound = false;
                     }
                     m_nIndexDataWrite++;
