@@ -93,17 +93,17 @@ namespace TAClog
             // Every element with this tag name is read at any depth. Each child with at least one
             // attribute becomes one entry, and unknown attributes are ignored.
             XmlNodeList nodeListDataLogging = docConfig.GetElementsByTagName(sKeyDataLogging);
-            XmlNode nodeListDataLoggingGeneral = null;
+            XmlNode nodeDataLogging = null;
 
             // Loading replaces the list, but the value cache and read index keep their old state.
             ListDataLog.Clear();
 
             for(short i= 0; i < nodeListDataLogging.Count; i++)
             {
-                nodeListDataLoggingGeneral = nodeListDataLogging.Item(i);
-                for (short j= 0; nodeListDataLoggingGeneral != null && j < nodeListDataLoggingGeneral.ChildNodes.Count; j++)
+                nodeDataLogging = nodeListDataLogging.Item(i);
+                for (short j= 0; nodeDataLogging != null && j < nodeDataLogging.ChildNodes.Count; j++)
                 {
-                    XmlNode nodeParameters = nodeListDataLoggingGeneral.ChildNodes.Item(j);
+                    XmlNode nodeParameters = nodeDataLogging.ChildNodes.Item(j);
                     if (nodeParameters != null && nodeParameters.Attributes != null && nodeParameters.Attributes.Count > 0)
                     {
                         //Create a new parameter to save the current data

@@ -312,8 +312,8 @@ namespace TAClog
             labelInstruction.Text = String.Format("{0} {1}/3 - {2}. {3}", IxteTix.Properties.Resources.ID_STEP, Convert.ToInt32(dataFunction.DATA_TAC.GetInternalValue("DATA_WRITE_STEP")), IxteTix.Properties.Resources.DATA_WRITE, IxteTix.Properties.Resources.ID_OPERATION_RUNNING);
 
             bool bWriteFinished = false;
-            bool bFound = true;
-            while ((m_nIndexDataWrite < m_listDataSave.Count) && bFound)
+            bool bContinue = true;
+            while ((m_nIndexDataWrite < m_listDataSave.Count) && bContinue)
             {
                 int nValue = 0;
                 // A read that is not yet complete ends this tick and the same register is read
@@ -330,7 +330,7 @@ namespace TAClog
 
                         return;
                     }
-                    bFound = false;
+                    bContinue = false;
                 }
                 else
                 {
@@ -349,7 +349,7 @@ namespace TAClog
                         m_listDataWrite.Add(m_listDataSave[m_nIndexDataWrite]);
                         dataFunction.DATA_TAC.WriteValueToCB(m_mapDataReadPrev[m_listDataSave[m_nIndexDataWrite].REGISTER], m_listDataSave[m_nIndexDataWrite].REGISTER, m_listDataSave[m_nIndexDataWrite].LENGTH == 2);
                         m_timerDataWrite.Interval = new TimeSpan(10000 * m_listDataSave[m_nIndexDataWrite].DELAY_NEXT_WRITE);
-                        bFound = false;
+                        bContinue = false;
                     }
                     m_nIndexDataWrite++;
                 }
