@@ -283,9 +283,9 @@ namespace TAClog
                 DataLog dataLog = ListDataLog[i];
                 if (dataLog.SAVE || dataLog.LOG)
                 {
-                    // nValue is shared across the loop, so a failed read may leave the previous
-                    // register's value in it. That value is not stored, because the store runs
-                    // only on success.
+                    // nValue is shared across the loop, but each read first sets it to 0, so a
+                    // failed read leaves 0 or this register's low word in it. That value is not
+                    // stored, because the store runs only on success.
                     if (dataLog.REGISTER > 4 && dataTAC.GetRegisterValue(ref nValue, dataLog.REGISTER, dataLog.LENGTH == 2, 3))
                     {
                         if (!m_mapReadDataToSave.ContainsKey(dataLog.REGISTER))
