@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using System.IO;
-using ModbusLib;
 using DataTACLib;
 
 namespace TAClog
@@ -94,17 +93,17 @@ namespace TAClog
             // Every element with this tag name is read at any depth. Each child with at least one
             // attribute becomes one entry, and unknown attributes are ignored.
             XmlNodeList nodeListDataLogging = docConfig.GetElementsByTagName(sKeyDataLogging);
-            XmlNode nodeListDataLoggingGeneral = null;
+            XmlNode nodeDataLogging = null;
 
             // Loading replaces the list, but the value cache and read index keep their old state.
             ListDataLog.Clear();
 
             for(short i= 0; i < nodeListDataLogging.Count; i++)
             {
-                nodeListDataLoggingGeneral = nodeListDataLogging.Item(i);
-                for (short j= 0; nodeListDataLoggingGeneral != null && j < nodeListDataLoggingGeneral.ChildNodes.Count; j++)
+                nodeDataLogging = nodeListDataLogging.Item(i);
+                for (short j= 0; nodeDataLogging != null && j < nodeDataLogging.ChildNodes.Count; j++)
                 {
-                    XmlNode nodeParameters = nodeListDataLoggingGeneral.ChildNodes.Item(j);
+                    XmlNode nodeParameters = nodeDataLogging.ChildNodes.Item(j);
                     if (nodeParameters != null && nodeParameters.Attributes != null && nodeParameters.Attributes.Count > 0)
                     {
                         //Create a new parameter to save the current data
@@ -284,9 +283,9 @@ namespace TAClog
                 DataLog dataLog = ListDataLog[i];
                 if (dataLog.SAVE || dataLog.LOG)
                 {
-                    // nValue is shared across the loop, so a failed read may leave the previous
-                    // register's value in it. That value is not stored, because the store runs
-                    // only on success.
+                    // nValue is shared across the loop, but each read first sets it to 0, so a
+                    // failed read leaves 0 or this register's low word in it. That value is not
+                    // stored, because the store runs only on success.
                     if (dataLog.REGISTER > 4 && dataTAC.GetRegisterValue(ref nValue, dataLog.REGISTER, dataLog.LENGTH == 2, 3))
                     {
                         if (!m_mapReadDataToSave.ContainsKey(dataLog.REGISTER))
