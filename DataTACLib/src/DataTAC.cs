@@ -305,12 +305,12 @@ namespace DataTACLib
         public void ReadAlarmsInfo()
         {
             // Asks the link to read this register ahead of its normal poll order.
-            m_modbus.REGISTER_PRIOR = (int)40340;
+            m_modbus.REGISTER_PRIOR = 40340;
         }
 
         public void EnableBootloaderUSB()
         {
-            WriteValueToCB((int)31430, (ushort)48501, false);
+            WriteValueToCB(31430, 48501, false);
         }
 
         /// <summary>
@@ -324,20 +324,20 @@ namespace DataTACLib
             WriteValueToCB((int)typeControl, (ushort)(43220 + nIndex), false);
             WriteValueToCB((int)typeMeasure, (ushort)(43230 + nIndex), false);
             WriteValueToCB((int)(fScaleFactor * 100), (ushort)(43370 + nIndex), false);
-            WriteValueToCB((int)nBus, (ushort)(43320 + nIndex), false);
+            WriteValueToCB(nBus, (ushort)(43320 + nIndex), false);
             WriteValueToCB(nOutMin, (ushort)(43260 + nIndex), false);
             WriteValueToCB(nOutMax, (ushort)(43270 + nIndex), false);
             return true;
         }
         public bool AQ_ConfigureLimitLS(ushort nAirflowAtOutMin, ushort nAirflowAtOutMax, short nIndex)
         {
-            WriteValueToCB((int)nAirflowAtOutMin, (ushort)(43280 + nIndex), false);
-            WriteValueToCB((int)nAirflowAtOutMax, (ushort)(43290 + nIndex), false);
+            WriteValueToCB(nAirflowAtOutMin, (ushort)(43280 + nIndex), false);
+            WriteValueToCB(nAirflowAtOutMax, (ushort)(43290 + nIndex), false);
             return true;
         }
         public bool AQ_ConfigureLimitBoost(int nOutLowForBoostStop, int nOutHighForBoostStart, short nIndex)
         {
-            WriteValueToCB((int)nOutLowForBoostStop, (ushort)(43250 + nIndex), false);
+            WriteValueToCB(nOutLowForBoostStop, (ushort)(43250 + nIndex), false);
             WriteValueToCB(nOutHighForBoostStart, (ushort)(43360 + nIndex), false);
             return true;
         }
@@ -585,7 +585,7 @@ namespace DataTACLib
                     m_modbus = Modbus.CreateModbus(m_modbusType, true);
                     // Register numbers in this class are 4xxxx style; the link subtracts 40001 to
                     // get protocol addresses.
-                    m_modbus.SetOffsetAddress((UInt16)40001);
+                    m_modbus.SetOffsetAddress(40001);
                     m_modbus.m_modbusEventHandler.RaiseComWriteMultiFromMasterEvent += new EventHandler<ComWriteMultiFromMasterEventArgs>(modbus_ComWriteMultiFromMasterEventArgs);
                     m_modbus.m_modbusEventHandler.RaiseComExceptionEvent += new EventHandler<ComExceptionEventArgs>(modbus_ComExceptionEvent);
                 }
@@ -981,7 +981,7 @@ namespace DataTACLib
                 m_modbus.EndCom();
             }
             m_modbus = Modbus.CreateModbus(m_modbusType, bModbusMaster);
-            m_modbus.SetOffsetAddress((UInt16)40001);
+            m_modbus.SetOffsetAddress(40001);
             m_modbus.m_modbusEventHandler.RaiseComWriteMultiFromMasterEvent += new EventHandler<ComWriteMultiFromMasterEventArgs>(modbus_ComWriteMultiFromMasterEventArgs);
             m_modbus.m_modbusEventHandler.RaiseComExceptionEvent += new EventHandler<ComExceptionEventArgs>(modbus_ComExceptionEvent);
             ushort[] arSlaveAdresses = null;
@@ -1042,7 +1042,7 @@ namespace DataTACLib
                 else
                 {
                     // register asked as prior reading
-                    m_modbus.REGISTER_PRIOR = (int)nRegister;
+                    m_modbus.REGISTER_PRIOR = nRegister;
                     return false;
                 }
             }
@@ -1966,7 +1966,7 @@ namespace DataTACLib
                     }
                     else if (m_arRegistersToWrite[j] == nRegister)
                     {
-                        i = (short)j; // no need to write a value for the same register if not different to the last asked to be written
+                        i = j; // no need to write a value for the same register if not different to the last asked to be written
 
                     }
                 }
@@ -2254,7 +2254,7 @@ namespace DataTACLib
         }
         public ushort GetBitmapStartRegister()
         {
-            return (ushort)40300;
+            return 40300;
         }
         public ushort GetBitmapQRegisters()
         {
@@ -2300,7 +2300,7 @@ namespace DataTACLib
         }
         public bool GetTypeComSAT(ref short nValue)
         {
-            return GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), (ushort)(40103), ref nValue, !MODBUS_MASTER, true);
+            return GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40103, ref nValue, !MODBUS_MASTER, true);
         }
         public bool GetTemperatureFromSensor(ref short nValueTenthCelsius, short nIndexBase1)
         {
@@ -2516,7 +2516,7 @@ namespace DataTACLib
         public int GetBoostType()
         {
             int nResult = 0;
-            GetRegisterValue(ref nResult, (ushort)(40577), false);
+            GetRegisterValue(ref nResult, 40577, false);
             return nResult;
         }
 
@@ -3702,8 +3702,8 @@ namespace DataTACLib
                             break;
                         }
                         ushort nReg = 0, nVal = 0;
-                        nReg = (ushort)(((ushort)readByte[0] << 8) + readByte[1]);
-                        nVal = (ushort)(((ushort)readByte[2] << 8) + readByte[3]);
+                        nReg = (ushort)((readByte[0] << 8) + readByte[1]);
+                        nVal = (ushort)((readByte[2] << 8) + readByte[3]);
                         if (m_mapRegisterToValueSim.ContainsKey(nReg))
                         {
                             m_mapRegisterToValueSim[nReg] = nVal;
@@ -3796,7 +3796,7 @@ namespace DataTACLib
                             nVal = splitLine[nSource] == "" ? 0 : Convert.ToInt32(splitLine[nSource]);
 
                             // import all registers
-                            bool b32 = ((ushort)((nVal >> 16) & 65535)) != 0;
+                            bool b32 = ((nVal >> 16) & 65535) != 0;
                             SetSimValue(nReg, nVal, b32);
                         }
                         catch (FormatException)
@@ -4074,17 +4074,17 @@ namespace DataTACLib
             }
 
             // merge VF and TQ modes in the same datapoint in sim mode
-            if ((int)GetSimValue(40426) == 1 && (int)GetSimValue(40608) == 1)
+            if (GetSimValue(40426) == 1 && GetSimValue(40608) == 1)
             {
                 SetSimValue(40426, 6, false);
             }
-            else if ((int)GetSimValue(40426) == 6 && GetSimValue(40608) == 0)
+            else if (GetSimValue(40426) == 6 && GetSimValue(40608) == 0)
             {
                 SetSimValue(40426, 1, false);
             }
 
             // setpoint in constant airflow operating mode
-            if ((int)GetSimValue(40608) == 0 && GetSimValue(40426) != 4)
+            if (GetSimValue(40608) == 0 && GetSimValue(40426) != 4)
             {
                 SetSimValue(40055, GetSimValue(40585) == 0 ? 0 : 4, false); // m3/h or l/s
             }
@@ -4490,7 +4490,7 @@ namespace DataTACLib
                     sExpression = sExpression.Replace("(", "").Replace(")", "");
                     // A leaf operand: '#n' looks up an internal parameter first and then register
                     // n. Any '-' in the leaf negates it.
-                    int nPID = sExpression.IndexOf((char)'#', 0);
+                    int nPID = sExpression.IndexOf('#', 0);
                     if (nPID >= 0)
                     {
                         // unit already taken into account when saving -> always 1
