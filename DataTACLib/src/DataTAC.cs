@@ -1665,8 +1665,7 @@ namespace DataTACLib
             }
             // Completing a write moves its value to "last written" and clears its timeout and
             // retry state.
-            ComWriteDoneEventArgs writeDone = (ComWriteDoneEventArgs)arEventWriteDone;
-            ushort nRegister = writeDone.Register;
+            ushort nRegister = arEventWriteDone.Register;
             if (m_mapRegisterToTimeWrite.ContainsKey(nRegister))
             {
                 m_mapRegisterToTimeWrite.Remove(nRegister);
@@ -1685,7 +1684,7 @@ namespace DataTACLib
                 m_mapRegisterToRetryWrite.Remove(nRegister);
             }
             // Writing 40251 makes the board reset, so all read tracking restarts.
-            if (writeDone.Register == 40251)
+            if (nRegister == 40251)
             {
                 // reboot after reset value
                 ResetReadingInfo();
@@ -3701,9 +3700,8 @@ namespace DataTACLib
                         {
                             break;
                         }
-                        ushort nReg = 0, nVal = 0;
-                        nReg = (ushort)((readByte[0] << 8) + readByte[1]);
-                        nVal = (ushort)((readByte[2] << 8) + readByte[3]);
+                        ushort nReg = (ushort)((readByte[0] << 8) + readByte[1]);
+                        ushort nVal = (ushort)((readByte[2] << 8) + readByte[3]);
                         if (m_mapRegisterToValueSim.ContainsKey(nReg))
                         {
                             m_mapRegisterToValueSim[nReg] = nVal;
