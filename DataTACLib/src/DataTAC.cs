@@ -571,7 +571,7 @@ namespace DataTACLib
                 // twice when the link is rebuilt.
                 if (m_modbus != null)
                 {
-                    m_modbus.m_modbusEventHandler.RaiseComWriteMultiFromMasterEvent -= new EventHandler<ComWriteMultiFromMasterEventArgs>(modbus_ComWriteMultiFromMasterEventArgs);
+                    m_modbus.m_modbusEventHandler.RaiseComWriteMultiFromMasterEvent -= new EventHandler<ComWriteMultiFromMasterEventArgs>(modbus_ComWriteMultiFromMasterEvent);
                     m_modbus.m_modbusEventHandler.RaiseComExceptionEvent -= new EventHandler<ComExceptionEventArgs>(modbus_ComExceptionEvent);
                     m_modbus.EndCom();
                 }
@@ -586,7 +586,7 @@ namespace DataTACLib
                     // Register numbers in this class are 4xxxx style; the link subtracts 40001 to
                     // get protocol addresses.
                     m_modbus.SetOffsetAddress(40001);
-                    m_modbus.m_modbusEventHandler.RaiseComWriteMultiFromMasterEvent += new EventHandler<ComWriteMultiFromMasterEventArgs>(modbus_ComWriteMultiFromMasterEventArgs);
+                    m_modbus.m_modbusEventHandler.RaiseComWriteMultiFromMasterEvent += new EventHandler<ComWriteMultiFromMasterEventArgs>(modbus_ComWriteMultiFromMasterEvent);
                     m_modbus.m_modbusEventHandler.RaiseComExceptionEvent += new EventHandler<ComExceptionEventArgs>(modbus_ComExceptionEvent);
                 }
 
@@ -976,13 +976,13 @@ namespace DataTACLib
             MODBUS_MASTER = bModbusMaster;
             if (m_modbus != null)
             {
-                m_modbus.m_modbusEventHandler.RaiseComWriteMultiFromMasterEvent -= new EventHandler<ComWriteMultiFromMasterEventArgs>(modbus_ComWriteMultiFromMasterEventArgs);
+                m_modbus.m_modbusEventHandler.RaiseComWriteMultiFromMasterEvent -= new EventHandler<ComWriteMultiFromMasterEventArgs>(modbus_ComWriteMultiFromMasterEvent);
                 m_modbus.m_modbusEventHandler.RaiseComExceptionEvent -= new EventHandler<ComExceptionEventArgs>(modbus_ComExceptionEvent);
                 m_modbus.EndCom();
             }
             m_modbus = Modbus.CreateModbus(m_modbusType, bModbusMaster);
             m_modbus.SetOffsetAddress(40001);
-            m_modbus.m_modbusEventHandler.RaiseComWriteMultiFromMasterEvent += new EventHandler<ComWriteMultiFromMasterEventArgs>(modbus_ComWriteMultiFromMasterEventArgs);
+            m_modbus.m_modbusEventHandler.RaiseComWriteMultiFromMasterEvent += new EventHandler<ComWriteMultiFromMasterEventArgs>(modbus_ComWriteMultiFromMasterEvent);
             m_modbus.m_modbusEventHandler.RaiseComExceptionEvent += new EventHandler<ComExceptionEventArgs>(modbus_ComExceptionEvent);
             ushort[] arSlaveAdresses = null;
             if (MODBUS_MASTER == false)
@@ -1116,27 +1116,27 @@ namespace DataTACLib
         public short GetRecTypeFeedback()
         {
             short numberLow = -1;
-            short numberHight = -1;
+            short numberHigh = -1;
             if (!GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40020, ref numberLow, !MODBUS_MASTER) ||
-                !GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40021, ref numberHight, !MODBUS_MASTER))
+                !GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40021, ref numberHigh, !MODBUS_MASTER))
             {
                 ReadModbusRegisters((ushort)Convert.ToInt32(m_sModbusAddress), 40020, 2);
                 return -1;
             }
             // The 32-bit REC type is low word + (high << 16), e.g. 0x0001 and 0x0002 give 131073.
             // Returns 1 if it matches m_nRecCID_PS, otherwise 0, or -1 when not read yet.
-            return (short)((((ushort)numberLow) + (((ushort)numberHight) << 16) == m_nRecCID_PS) ? 1 : 0);
+            return (short)((((ushort)numberLow) + (((ushort)numberHigh) << 16) == m_nRecCID_PS) ? 1 : 0);
         }
         public int GetRecType()
         {
             short numberLow = -1;
-            short numberHight = -1;
+            short numberHigh = -1;
             if (!GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40020, ref numberLow, !MODBUS_MASTER) ||
-                !GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40021, ref numberHight, !MODBUS_MASTER))
+                !GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40021, ref numberHigh, !MODBUS_MASTER))
             {
                 return -1;
             }
-            return ((ushort)numberLow) + (((ushort)numberHight) << 16);
+            return ((ushort)numberLow) + (((ushort)numberHigh) << 16);
         }
         public int GetSN_AHU()
         {
@@ -1703,7 +1703,7 @@ namespace DataTACLib
             m_arRegsNumWriteToMaster.Clear();
             m_timerWaitMaster.IsEnabled = false;
         }
-        private void modbus_ComWriteMultiFromMasterEventArgs(object sender, EventArgs e)
+        private void modbus_ComWriteMultiFromMasterEvent(object sender, EventArgs e)
         {
             if (e == null || MODBUS_MASTER == true)
             {
@@ -2206,12 +2206,12 @@ namespace DataTACLib
                 KeyValuePair<ushort, ushort>[] kvpRegVal = m_mapRegisterToValueSim.ToArray();
                 // par.bin holds 4 bytes per register: register high, register low, value high,
                 // value low, e.g. 40020=5 -> 9C 54 00 05.
-                using (FileStream sFileOut = new FileStream(m_sDirApp + "\\par.bin", FileMode.Create, FileAccess.Write, System.IO.FileShare.None))
+                using (FileStream fileOut = new FileStream(m_sDirApp + "\\par.bin", FileMode.Create, FileAccess.Write, System.IO.FileShare.None))
                 {
                     foreach (KeyValuePair<ushort, ushort> kvp in kvpRegVal)
                     {
                         byte[] byteToWrite = { (byte)((kvp.Key >> 8) & 0xFF), (byte)(kvp.Key & 0xFF), (byte)((kvp.Value >> 8) & 0xFF), (byte)(kvp.Value & 0xFF) };
-                        sFileOut.Write(byteToWrite, 0, byteToWrite.Length);
+                        fileOut.Write(byteToWrite, 0, byteToWrite.Length);
                     }
                 }
             }
@@ -4256,7 +4256,7 @@ namespace DataTACLib
                 dUnitFactor = GetMeasuredUnitFactorConversion(valueType, ref bInteger);
             }
             bool bIsReserved = false;
-            string sParamReserved = "";
+            string sLiteral = "";
             // Converts numeric literals from display units to register units, e.g. 21 with factor
             // 10 -> 210, the last literal too; a decimal part stays with its literal unless in
             // boolean mode. Digits following '#' are register IDs and are left alone.
@@ -4267,24 +4267,24 @@ namespace DataTACLib
                 {
                     bIsReserved = true;
                 }
-                else if (nDigit == '0' || nDigit == '1' || nDigit == '2' || nDigit == '3' || nDigit == '4' || nDigit == '5' || nDigit == '6' || nDigit == '7' || nDigit == '8' || nDigit == '9' || (!bBoolean && sParamReserved != "" && (nDigit == '.' || nDigit == ',')))
+                else if (nDigit == '0' || nDigit == '1' || nDigit == '2' || nDigit == '3' || nDigit == '4' || nDigit == '5' || nDigit == '6' || nDigit == '7' || nDigit == '8' || nDigit == '9' || (!bBoolean && sLiteral != "" && (nDigit == '.' || nDigit == ',')))
                 {
                     if (!bIsReserved)
                     {
-                        sParamReserved += nDigit.ToString();
+                        sLiteral += nDigit.ToString();
                     }
                 }
                 else
                 {
                     bIsReserved = false;
-                    if (sParamReserved != "")
+                    if (sLiteral != "")
                     {
-                        string sBefore = sExpression.Substring(0, i - sParamReserved.Length);
+                        string sBefore = sExpression.Substring(0, i - sLiteral.Length);
                         string sAfter = sExpression.Substring(i, sExpression.Length - i);
-                        sParamReserved = string.Format("{0}", bBoolean ? Convert.ToInt32(sParamReserved) : ConvertExpressionToDataValue(sParamReserved, valueType));
-                        sExpression = string.Format("{0}{1}{2}", sBefore, sParamReserved, sAfter);
-                        i = (short)(sBefore.Length + sParamReserved.Length);
-                        sParamReserved = "";
+                        sLiteral = string.Format("{0}", bBoolean ? Convert.ToInt32(sLiteral) : ConvertExpressionToDataValue(sLiteral, valueType));
+                        sExpression = string.Format("{0}{1}{2}", sBefore, sLiteral, sAfter);
+                        i = (short)(sBefore.Length + sLiteral.Length);
+                        sLiteral = "";
                     }
                 }
             }
@@ -4467,21 +4467,21 @@ namespace DataTACLib
                     string sAfter = sExpression;
                     if (nLeftIndexStart > 0)
                     {
-                        sAfter = sAfter.Substring(0, nLeftIndexStart);
-                    }
-                    else
-                    {
-                        sAfter = "";
-                    }
-                    if (nRightIndexStart <= sBefore.Length)
-                    {
-                        sBefore = sBefore.Substring(nRightIndexStart);
+                        sBefore = sBefore.Substring(0, nLeftIndexStart);
                     }
                     else
                     {
                         sBefore = "";
                     }
-                    sExpression = string.Format("{0}{1}{2}", sAfter, dRes, sBefore);
+                    if (nRightIndexStart <= sAfter.Length)
+                    {
+                        sAfter = sAfter.Substring(nRightIndexStart);
+                    }
+                    else
+                    {
+                        sAfter = "";
+                    }
+                    sExpression = string.Format("{0}{1}{2}", sBefore, dRes, sAfter);
                 }
                 else
                 {
