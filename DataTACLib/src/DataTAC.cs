@@ -395,7 +395,7 @@ namespace DataTACLib
             {
                 serialPort.Open();
             }
-            catch (System.InvalidOperationException erreur)
+            catch (InvalidOperationException erreur)
             {
                 sErrorMsg = "Modbus Open serial port error " + erreur.Message;
                 return false;
@@ -2206,7 +2206,7 @@ namespace DataTACLib
                 KeyValuePair<ushort, ushort>[] kvpRegVal = m_mapRegisterToValueSim.ToArray();
                 // par.bin holds 4 bytes per register: register high, register low, value high,
                 // value low, e.g. 40020=5 -> 9C 54 00 05.
-                using (FileStream fileOut = new FileStream(m_sDirApp + "\\par.bin", FileMode.Create, FileAccess.Write, System.IO.FileShare.None))
+                using (FileStream fileOut = new FileStream(m_sDirApp + "\\par.bin", FileMode.Create, FileAccess.Write, FileShare.None))
                 {
                     foreach (KeyValuePair<ushort, ushort> kvp in kvpRegVal)
                     {
@@ -3691,7 +3691,7 @@ namespace DataTACLib
         {
             if (sFile.ToLower().LastIndexOf(".bin") == sFile.Length - 4)
             {
-                using (FileStream inFile = new FileStream(sFile, FileMode.Open, FileAccess.Read, System.IO.FileShare.None))
+                using (FileStream inFile = new FileStream(sFile, FileMode.Open, FileAccess.Read, FileShare.None))
                 {
                     while (true)
                     {
