@@ -3726,13 +3726,11 @@ namespace DataTACLib
                     sr = File.OpenText(sFile);
                     char[] delimiterChars = { ';' };
                     char[] delimiterLine = { ' ' };
-                    char[] delimiterValue = { '.' };
                     short nSource = 2; // 1=simu.dat 2=History ScopeExpert
                     short nStage = 2;
                     if (nStage == 2)
                     {
                         delimiterChars[0] = ';';
-                        delimiterValue[0] = '.';
                     }
                     string[] splitLineTime = null;
                     bool bValidTime = false;
@@ -3754,7 +3752,7 @@ namespace DataTACLib
                                     bValidTime = splitLineTime.Length >= 2;
                                     if (nStage == 2)
                                     {
-                                        delimiterChars[0] = ';'; delimiterValue[0] = '.'; nSource = 1; nStage = 3;
+                                        delimiterChars[0] = ';'; nSource = 1; nStage = 3;
                                         bHasValue = true;
                                     }
                                     if (!bValidTime || splitLineTime[splitLineTime.Length - 1].IndexOf(';') != splitLineTime[splitLineTime.Length - 1].Length - 1)
@@ -3785,12 +3783,10 @@ namespace DataTACLib
                             splitLineTime = splitLine[4].Split(delimiterLine);
                         }
                         ushort nReg = 0;
-                        ushort nSR = 1;
                         int nVal = 0;
                         try
                         {
                             nReg = (ushort)Convert.ToInt32(splitLine[0]);
-                            nSR = nStage == 1 && splitLine.Length > 3 ? (ushort)Convert.ToInt32(splitLine[3]) : nSR;
                             nVal = splitLine[nSource] == "" ? 0 : Convert.ToInt32(splitLine[nSource]);
 
                             // import all registers
