@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
 using System.Xml;
-using ZalleTo;
 
 namespace DataTACLib
 {
