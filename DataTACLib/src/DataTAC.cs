@@ -4768,7 +4768,7 @@ namespace DataTACLib
                 }
                 else if (nDigit != ' ')
                 {
-                    sOperand = bLeft ? sOperand = nDigit.ToString() + sOperand : sOperand += nDigit;
+                    sOperand = bLeft ? nDigit.ToString() + sOperand : sOperand + nDigit;
                 }
             }
             double dOperand = ComputeExpression(sOperand, bBoolean, dUnitFactor, valueType, bCheckModbusRegister32);
