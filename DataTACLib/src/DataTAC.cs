@@ -430,11 +430,11 @@ namespace DataTACLib
             // also passed the EEPROM file (-x).
             if (m_nCIDFromBoard != 26006 && m_nCIDFromBoard != 26007) // not CA
             {
-                info.Arguments = string.Format(" serial {0} 9600 {1} -p {2} -x {3}", m_sPortRTU, m_sModbusAddress, m_zalleTo.FILE_APP_NAME, m_zalleTo.FILE_EEPROM_NAME); ;
+                info.Arguments = string.Format(" serial {0} 9600 {1} -p {2} -x {3}", m_sPortRTU, m_sModbusAddress, m_zalleTo.FILE_APP_NAME, m_zalleTo.FILE_EEPROM_NAME);
             }
             else // CA
             {
-                info.Arguments = string.Format(" serial {0} 9600 {1} -p {2}", m_sPortRTU, m_sModbusAddress, m_zalleTo.FILE_APP_NAME); ;
+                info.Arguments = string.Format(" serial {0} 9600 {1} -p {2}", m_sPortRTU, m_sModbusAddress, m_zalleTo.FILE_APP_NAME);
             }
             p.StartInfo = info;
             p.Start();
@@ -2529,7 +2529,7 @@ namespace DataTACLib
         }
         public short GetDelatPaAlarm(short nFlow)
         {
-            ushort nRegister = (ushort)((nFlow == 1) ? 40104 : 40105); ;
+            ushort nRegister = (ushort)((nFlow == 1) ? 40104 : 40105);
             short nAlarm = -2;
             GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), nRegister, ref nAlarm, !MODBUS_MASTER);
             return nAlarm;
