@@ -1938,10 +1938,10 @@ namespace DataTACLib
             return arRegisterFailed.Count > 0;
         }
         /// <summary>
-        /// Queues a write. Without resend, a write is skipped when the latest queued value for that
-        /// register is 1, or when the same value is already being written. A 32-bit value is queued
-        /// as low word then high word at register + 1. Writing starts at once if the queue was
-        /// empty.
+        /// Queues a write. Without resend, a write of 1 is skipped when the latest queued value for
+        /// that register is 1 too, and any write is skipped when the same value is already being
+        /// written. A 32-bit value is queued as low word then high word at register + 1. Writing
+        /// starts at once if the queue was empty.
         /// </summary>
         protected void WriteValueToControlBoard(int nValue, ushort nRegister, bool b32, bool bResendAfterTimeout = false)
         {
