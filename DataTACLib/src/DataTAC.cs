@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
 using System.Xml;
-using ZalleTo;
 
 namespace DataTACLib
 {
@@ -305,12 +304,12 @@ namespace DataTACLib
         public void ReadAlarmsInfo()
         {
             // Asks the link to read this register ahead of its normal poll order.
-            m_modbus.REGISTER_PRIOR = (int)40340;
+            m_modbus.REGISTER_PRIOR = 40340;
         }
 
         public void EnableBootloaderUSB()
         {
-            WriteValueToCB((int)31430, (ushort)48501, false);
+            WriteValueToCB(31430, 48501, false);
         }
 
         /// <summary>
@@ -324,20 +323,20 @@ namespace DataTACLib
             WriteValueToCB((int)typeControl, (ushort)(43220 + nIndex), false);
             WriteValueToCB((int)typeMeasure, (ushort)(43230 + nIndex), false);
             WriteValueToCB((int)(fScaleFactor * 100), (ushort)(43370 + nIndex), false);
-            WriteValueToCB((int)nBus, (ushort)(43320 + nIndex), false);
+            WriteValueToCB(nBus, (ushort)(43320 + nIndex), false);
             WriteValueToCB(nOutMin, (ushort)(43260 + nIndex), false);
             WriteValueToCB(nOutMax, (ushort)(43270 + nIndex), false);
             return true;
         }
         public bool AQ_ConfigureLimitLS(ushort nAirflowAtOutMin, ushort nAirflowAtOutMax, short nIndex)
         {
-            WriteValueToCB((int)nAirflowAtOutMin, (ushort)(43280 + nIndex), false);
-            WriteValueToCB((int)nAirflowAtOutMax, (ushort)(43290 + nIndex), false);
+            WriteValueToCB(nAirflowAtOutMin, (ushort)(43280 + nIndex), false);
+            WriteValueToCB(nAirflowAtOutMax, (ushort)(43290 + nIndex), false);
             return true;
         }
         public bool AQ_ConfigureLimitBoost(int nOutLowForBoostStop, int nOutHighForBoostStart, short nIndex)
         {
-            WriteValueToCB((int)nOutLowForBoostStop, (ushort)(43250 + nIndex), false);
+            WriteValueToCB(nOutLowForBoostStop, (ushort)(43250 + nIndex), false);
             WriteValueToCB(nOutHighForBoostStart, (ushort)(43360 + nIndex), false);
             return true;
         }
@@ -395,7 +394,7 @@ namespace DataTACLib
             {
                 serialPort.Open();
             }
-            catch (System.InvalidOperationException erreur)
+            catch (InvalidOperationException erreur)
             {
                 sErrorMsg = "Modbus Open serial port error " + erreur.Message;
                 return false;
@@ -431,11 +430,11 @@ namespace DataTACLib
             // also passed the EEPROM file (-x).
             if (m_nCIDFromBoard != 26006 && m_nCIDFromBoard != 26007) // not CA
             {
-                info.Arguments = string.Format(" serial {0} 9600 {1} -p {2} -x {3}", m_sPortRTU, m_sModbusAddress, m_zalleTo.FILE_APP_NAME, m_zalleTo.FILE_EEPROM_NAME); ;
+                info.Arguments = string.Format(" serial {0} 9600 {1} -p {2} -x {3}", m_sPortRTU, m_sModbusAddress, m_zalleTo.FILE_APP_NAME, m_zalleTo.FILE_EEPROM_NAME);
             }
             else // CA
             {
-                info.Arguments = string.Format(" serial {0} 9600 {1} -p {2}", m_sPortRTU, m_sModbusAddress, m_zalleTo.FILE_APP_NAME); ;
+                info.Arguments = string.Format(" serial {0} 9600 {1} -p {2}", m_sPortRTU, m_sModbusAddress, m_zalleTo.FILE_APP_NAME);
             }
             p.StartInfo = info;
             p.Start();
@@ -571,7 +570,7 @@ namespace DataTACLib
                 // twice when the link is rebuilt.
                 if (m_modbus != null)
                 {
-                    m_modbus.m_modbusEventHandler.RaiseComWriteMultiFromMasterEvent -= new EventHandler<ComWriteMultiFromMasterEventArgs>(modbus_ComWriteMultiFromMasterEventArgs);
+                    m_modbus.m_modbusEventHandler.RaiseComWriteMultiFromMasterEvent -= new EventHandler<ComWriteMultiFromMasterEventArgs>(modbus_ComWriteMultiFromMasterEvent);
                     m_modbus.m_modbusEventHandler.RaiseComExceptionEvent -= new EventHandler<ComExceptionEventArgs>(modbus_ComExceptionEvent);
                     m_modbus.EndCom();
                 }
@@ -585,8 +584,8 @@ namespace DataTACLib
                     m_modbus = Modbus.CreateModbus(m_modbusType, true);
                     // Register numbers in this class are 4xxxx style; the link subtracts 40001 to
                     // get protocol addresses.
-                    m_modbus.SetOffsetAddress((UInt16)40001);
-                    m_modbus.m_modbusEventHandler.RaiseComWriteMultiFromMasterEvent += new EventHandler<ComWriteMultiFromMasterEventArgs>(modbus_ComWriteMultiFromMasterEventArgs);
+                    m_modbus.SetOffsetAddress(40001);
+                    m_modbus.m_modbusEventHandler.RaiseComWriteMultiFromMasterEvent += new EventHandler<ComWriteMultiFromMasterEventArgs>(modbus_ComWriteMultiFromMasterEvent);
                     m_modbus.m_modbusEventHandler.RaiseComExceptionEvent += new EventHandler<ComExceptionEventArgs>(modbus_ComExceptionEvent);
                 }
 
@@ -976,13 +975,13 @@ namespace DataTACLib
             MODBUS_MASTER = bModbusMaster;
             if (m_modbus != null)
             {
-                m_modbus.m_modbusEventHandler.RaiseComWriteMultiFromMasterEvent -= new EventHandler<ComWriteMultiFromMasterEventArgs>(modbus_ComWriteMultiFromMasterEventArgs);
+                m_modbus.m_modbusEventHandler.RaiseComWriteMultiFromMasterEvent -= new EventHandler<ComWriteMultiFromMasterEventArgs>(modbus_ComWriteMultiFromMasterEvent);
                 m_modbus.m_modbusEventHandler.RaiseComExceptionEvent -= new EventHandler<ComExceptionEventArgs>(modbus_ComExceptionEvent);
                 m_modbus.EndCom();
             }
             m_modbus = Modbus.CreateModbus(m_modbusType, bModbusMaster);
-            m_modbus.SetOffsetAddress((UInt16)40001);
-            m_modbus.m_modbusEventHandler.RaiseComWriteMultiFromMasterEvent += new EventHandler<ComWriteMultiFromMasterEventArgs>(modbus_ComWriteMultiFromMasterEventArgs);
+            m_modbus.SetOffsetAddress(40001);
+            m_modbus.m_modbusEventHandler.RaiseComWriteMultiFromMasterEvent += new EventHandler<ComWriteMultiFromMasterEventArgs>(modbus_ComWriteMultiFromMasterEvent);
             m_modbus.m_modbusEventHandler.RaiseComExceptionEvent += new EventHandler<ComExceptionEventArgs>(modbus_ComExceptionEvent);
             ushort[] arSlaveAdresses = null;
             if (MODBUS_MASTER == false)
@@ -1042,7 +1041,7 @@ namespace DataTACLib
                 else
                 {
                     // register asked as prior reading
-                    m_modbus.REGISTER_PRIOR = (int)nRegister;
+                    m_modbus.REGISTER_PRIOR = nRegister;
                     return false;
                 }
             }
@@ -1116,27 +1115,27 @@ namespace DataTACLib
         public short GetRecTypeFeedback()
         {
             short numberLow = -1;
-            short numberHight = -1;
+            short numberHigh = -1;
             if (!GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40020, ref numberLow, !MODBUS_MASTER) ||
-                !GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40021, ref numberHight, !MODBUS_MASTER))
+                !GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40021, ref numberHigh, !MODBUS_MASTER))
             {
                 ReadModbusRegisters((ushort)Convert.ToInt32(m_sModbusAddress), 40020, 2);
                 return -1;
             }
             // The 32-bit REC type is low word + (high << 16), e.g. 0x0001 and 0x0002 give 131073.
             // Returns 1 if it matches m_nRecCID_PS, otherwise 0, or -1 when not read yet.
-            return (short)((((ushort)numberLow) + (((ushort)numberHight) << 16) == m_nRecCID_PS) ? 1 : 0);
+            return (short)((((ushort)numberLow) + (((ushort)numberHigh) << 16) == m_nRecCID_PS) ? 1 : 0);
         }
         public int GetRecType()
         {
             short numberLow = -1;
-            short numberHight = -1;
+            short numberHigh = -1;
             if (!GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40020, ref numberLow, !MODBUS_MASTER) ||
-                !GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40021, ref numberHight, !MODBUS_MASTER))
+                !GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40021, ref numberHigh, !MODBUS_MASTER))
             {
                 return -1;
             }
-            return ((ushort)numberLow) + (((ushort)numberHight) << 16);
+            return ((ushort)numberLow) + (((ushort)numberHigh) << 16);
         }
         public int GetSN_AHU()
         {
@@ -1665,8 +1664,7 @@ namespace DataTACLib
             }
             // Completing a write moves its value to "last written" and clears its timeout and
             // retry state.
-            ComWriteDoneEventArgs writeDone = (ComWriteDoneEventArgs)arEventWriteDone;
-            ushort nRegister = writeDone.Register;
+            ushort nRegister = arEventWriteDone.Register;
             if (m_mapRegisterToTimeWrite.ContainsKey(nRegister))
             {
                 m_mapRegisterToTimeWrite.Remove(nRegister);
@@ -1685,7 +1683,7 @@ namespace DataTACLib
                 m_mapRegisterToRetryWrite.Remove(nRegister);
             }
             // Writing 40251 makes the board reset, so all read tracking restarts.
-            if (writeDone.Register == 40251)
+            if (nRegister == 40251)
             {
                 // reboot after reset value
                 ResetReadingInfo();
@@ -1704,7 +1702,7 @@ namespace DataTACLib
             m_arRegsNumWriteToMaster.Clear();
             m_timerWaitMaster.IsEnabled = false;
         }
-        private void modbus_ComWriteMultiFromMasterEventArgs(object sender, EventArgs e)
+        private void modbus_ComWriteMultiFromMasterEvent(object sender, EventArgs e)
         {
             if (e == null || MODBUS_MASTER == true)
             {
@@ -1940,10 +1938,10 @@ namespace DataTACLib
             return arRegisterFailed.Count > 0;
         }
         /// <summary>
-        /// Queues a write. Without resend, a write is skipped when the latest queued value for that
-        /// register is 1, or when the same value is already being written. A 32-bit value is queued
-        /// as low word then high word at register + 1. Writing starts at once if the queue was
-        /// empty.
+        /// Queues a write. Without resend, a write of 1 is skipped when the latest queued value for
+        /// that register is 1 too, and any write is skipped when the same value is already being
+        /// written. A 32-bit value is queued as low word then high word at register + 1. Writing
+        /// starts at once if the queue was empty.
         /// </summary>
         protected void WriteValueToControlBoard(int nValue, ushort nRegister, bool b32, bool bResendAfterTimeout = false)
         {
@@ -1966,7 +1964,7 @@ namespace DataTACLib
                     }
                     else if (m_arRegistersToWrite[j] == nRegister)
                     {
-                        i = (short)j; // no need to write a value for the same register if not different to the last asked to be written
+                        i = j; // no need to write a value for the same register if not different to the last asked to be written
 
                     }
                 }
@@ -2207,12 +2205,12 @@ namespace DataTACLib
                 KeyValuePair<ushort, ushort>[] kvpRegVal = m_mapRegisterToValueSim.ToArray();
                 // par.bin holds 4 bytes per register: register high, register low, value high,
                 // value low, e.g. 40020=5 -> 9C 54 00 05.
-                using (FileStream sFileOut = new FileStream(m_sDirApp + "\\par.bin", FileMode.Create, FileAccess.Write, System.IO.FileShare.None))
+                using (FileStream fileOut = new FileStream(m_sDirApp + "\\par.bin", FileMode.Create, FileAccess.Write, FileShare.None))
                 {
                     foreach (KeyValuePair<ushort, ushort> kvp in kvpRegVal)
                     {
                         byte[] byteToWrite = { (byte)((kvp.Key >> 8) & 0xFF), (byte)(kvp.Key & 0xFF), (byte)((kvp.Value >> 8) & 0xFF), (byte)(kvp.Value & 0xFF) };
-                        sFileOut.Write(byteToWrite, 0, byteToWrite.Length);
+                        fileOut.Write(byteToWrite, 0, byteToWrite.Length);
                     }
                 }
             }
@@ -2254,7 +2252,7 @@ namespace DataTACLib
         }
         public ushort GetBitmapStartRegister()
         {
-            return (ushort)40300;
+            return 40300;
         }
         public ushort GetBitmapQRegisters()
         {
@@ -2300,7 +2298,7 @@ namespace DataTACLib
         }
         public bool GetTypeComSAT(ref short nValue)
         {
-            return GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), (ushort)(40103), ref nValue, !MODBUS_MASTER, true);
+            return GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40103, ref nValue, !MODBUS_MASTER, true);
         }
         public bool GetTemperatureFromSensor(ref short nValueTenthCelsius, short nIndexBase1)
         {
@@ -2516,7 +2514,7 @@ namespace DataTACLib
         public int GetBoostType()
         {
             int nResult = 0;
-            GetRegisterValue(ref nResult, (ushort)(40577), false);
+            GetRegisterValue(ref nResult, 40577, false);
             return nResult;
         }
 
@@ -2531,7 +2529,7 @@ namespace DataTACLib
         }
         public short GetDelatPaAlarm(short nFlow)
         {
-            ushort nRegister = (ushort)((nFlow == 1) ? 40104 : 40105); ;
+            ushort nRegister = (ushort)((nFlow == 1) ? 40104 : 40105);
             short nAlarm = -2;
             GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), nRegister, ref nAlarm, !MODBUS_MASTER);
             return nAlarm;
@@ -3692,7 +3690,7 @@ namespace DataTACLib
         {
             if (sFile.ToLower().LastIndexOf(".bin") == sFile.Length - 4)
             {
-                using (FileStream inFile = new FileStream(sFile, FileMode.Open, FileAccess.Read, System.IO.FileShare.None))
+                using (FileStream inFile = new FileStream(sFile, FileMode.Open, FileAccess.Read, FileShare.None))
                 {
                     while (true)
                     {
@@ -3701,9 +3699,8 @@ namespace DataTACLib
                         {
                             break;
                         }
-                        ushort nReg = 0, nVal = 0;
-                        nReg = (ushort)(((ushort)readByte[0] << 8) + readByte[1]);
-                        nVal = (ushort)(((ushort)readByte[2] << 8) + readByte[3]);
+                        ushort nReg = (ushort)((readByte[0] << 8) + readByte[1]);
+                        ushort nVal = (ushort)((readByte[2] << 8) + readByte[3]);
                         if (m_mapRegisterToValueSim.ContainsKey(nReg))
                         {
                             m_mapRegisterToValueSim[nReg] = nVal;
@@ -3728,13 +3725,11 @@ namespace DataTACLib
                     sr = File.OpenText(sFile);
                     char[] delimiterChars = { ';' };
                     char[] delimiterLine = { ' ' };
-                    char[] delimiterValue = { '.' };
                     short nSource = 2; // 1=simu.dat 2=History ScopeExpert
                     short nStage = 2;
                     if (nStage == 2)
                     {
                         delimiterChars[0] = ';';
-                        delimiterValue[0] = '.';
                     }
                     string[] splitLineTime = null;
                     bool bValidTime = false;
@@ -3756,7 +3751,7 @@ namespace DataTACLib
                                     bValidTime = splitLineTime.Length >= 2;
                                     if (nStage == 2)
                                     {
-                                        delimiterChars[0] = ';'; delimiterValue[0] = '.'; nSource = 1; nStage = 3;
+                                        delimiterChars[0] = ';'; nSource = 1; nStage = 3;
                                         bHasValue = true;
                                     }
                                     if (!bValidTime || splitLineTime[splitLineTime.Length - 1].IndexOf(';') != splitLineTime[splitLineTime.Length - 1].Length - 1)
@@ -3787,16 +3782,14 @@ namespace DataTACLib
                             splitLineTime = splitLine[4].Split(delimiterLine);
                         }
                         ushort nReg = 0;
-                        ushort nSR = 1;
                         int nVal = 0;
                         try
                         {
                             nReg = (ushort)Convert.ToInt32(splitLine[0]);
-                            nSR = nStage == 1 && splitLine.Length > 3 ? (ushort)Convert.ToInt32(splitLine[3]) : nSR;
                             nVal = splitLine[nSource] == "" ? 0 : Convert.ToInt32(splitLine[nSource]);
 
                             // import all registers
-                            bool b32 = ((ushort)((nVal >> 16) & 65535)) != 0;
+                            bool b32 = ((nVal >> 16) & 65535) != 0;
                             SetSimValue(nReg, nVal, b32);
                         }
                         catch (FormatException)
@@ -4074,17 +4067,17 @@ namespace DataTACLib
             }
 
             // merge VF and TQ modes in the same datapoint in sim mode
-            if ((int)GetSimValue(40426) == 1 && (int)GetSimValue(40608) == 1)
+            if (GetSimValue(40426) == 1 && GetSimValue(40608) == 1)
             {
                 SetSimValue(40426, 6, false);
             }
-            else if ((int)GetSimValue(40426) == 6 && GetSimValue(40608) == 0)
+            else if (GetSimValue(40426) == 6 && GetSimValue(40608) == 0)
             {
                 SetSimValue(40426, 1, false);
             }
 
             // setpoint in constant airflow operating mode
-            if ((int)GetSimValue(40608) == 0 && GetSimValue(40426) != 4)
+            if (GetSimValue(40608) == 0 && GetSimValue(40426) != 4)
             {
                 SetSimValue(40055, GetSimValue(40585) == 0 ? 0 : 4, false); // m3/h or l/s
             }
@@ -4258,7 +4251,7 @@ namespace DataTACLib
                 dUnitFactor = GetMeasuredUnitFactorConversion(valueType, ref bInteger);
             }
             bool bIsReserved = false;
-            string sParamReserved = "";
+            string sLiteral = "";
             // Converts numeric literals from display units to register units, e.g. 21 with factor
             // 10 -> 210, the last literal too; a decimal part stays with its literal unless in
             // boolean mode. Digits following '#' are register IDs and are left alone.
@@ -4269,24 +4262,24 @@ namespace DataTACLib
                 {
                     bIsReserved = true;
                 }
-                else if (nDigit == '0' || nDigit == '1' || nDigit == '2' || nDigit == '3' || nDigit == '4' || nDigit == '5' || nDigit == '6' || nDigit == '7' || nDigit == '8' || nDigit == '9' || (!bBoolean && sParamReserved != "" && (nDigit == '.' || nDigit == ',')))
+                else if (nDigit == '0' || nDigit == '1' || nDigit == '2' || nDigit == '3' || nDigit == '4' || nDigit == '5' || nDigit == '6' || nDigit == '7' || nDigit == '8' || nDigit == '9' || (!bBoolean && sLiteral != "" && (nDigit == '.' || nDigit == ',')))
                 {
                     if (!bIsReserved)
                     {
-                        sParamReserved += nDigit.ToString();
+                        sLiteral += nDigit.ToString();
                     }
                 }
                 else
                 {
                     bIsReserved = false;
-                    if (sParamReserved != "")
+                    if (sLiteral != "")
                     {
-                        string sBefore = sExpression.Substring(0, i - sParamReserved.Length);
+                        string sBefore = sExpression.Substring(0, i - sLiteral.Length);
                         string sAfter = sExpression.Substring(i, sExpression.Length - i);
-                        sParamReserved = string.Format("{0}", bBoolean ? Convert.ToInt32(sParamReserved) : ConvertExpressionToDataValue(sParamReserved, valueType));
-                        sExpression = string.Format("{0}{1}{2}", sBefore, sParamReserved, sAfter);
-                        i = (short)(sBefore.Length + sParamReserved.Length);
-                        sParamReserved = "";
+                        sLiteral = string.Format("{0}", bBoolean ? Convert.ToInt32(sLiteral) : ConvertExpressionToDataValue(sLiteral, valueType));
+                        sExpression = string.Format("{0}{1}{2}", sBefore, sLiteral, sAfter);
+                        i = (short)(sBefore.Length + sLiteral.Length);
+                        sLiteral = "";
                     }
                 }
             }
@@ -4469,28 +4462,28 @@ namespace DataTACLib
                     string sAfter = sExpression;
                     if (nLeftIndexStart > 0)
                     {
-                        sAfter = sAfter.Substring(0, nLeftIndexStart);
-                    }
-                    else
-                    {
-                        sAfter = "";
-                    }
-                    if (nRightIndexStart <= sBefore.Length)
-                    {
-                        sBefore = sBefore.Substring(nRightIndexStart);
+                        sBefore = sBefore.Substring(0, nLeftIndexStart);
                     }
                     else
                     {
                         sBefore = "";
                     }
-                    sExpression = string.Format("{0}{1}{2}", sAfter, dRes, sBefore);
+                    if (nRightIndexStart <= sAfter.Length)
+                    {
+                        sAfter = sAfter.Substring(nRightIndexStart);
+                    }
+                    else
+                    {
+                        sAfter = "";
+                    }
+                    sExpression = string.Format("{0}{1}{2}", sBefore, dRes, sAfter);
                 }
                 else
                 {
                     sExpression = sExpression.Replace("(", "").Replace(")", "");
                     // A leaf operand: '#n' looks up an internal parameter first and then register
                     // n. Any '-' in the leaf negates it.
-                    int nPID = sExpression.IndexOf((char)'#', 0);
+                    int nPID = sExpression.IndexOf('#', 0);
                     if (nPID >= 0)
                     {
                         // unit already taken into account when saving -> always 1
@@ -4775,7 +4768,7 @@ namespace DataTACLib
                 }
                 else if (nDigit != ' ')
                 {
-                    sOperand = bLeft ? sOperand = nDigit.ToString() + sOperand : sOperand += nDigit;
+                    sOperand = bLeft ? nDigit.ToString() + sOperand : sOperand + nDigit;
                 }
             }
             double dOperand = ComputeExpression(sOperand, bBoolean, dUnitFactor, valueType, bCheckModbusRegister32);
