@@ -2,9 +2,7 @@ using System;
 using System.Data;
 using System.Data.OleDb;
 using System.Data.SqlClient;
-using System.Runtime.Remoting.Messaging;
 using DataTACLib;
-using ModbusLib;
 
 using System.IO;
 using System.Collections.Generic;

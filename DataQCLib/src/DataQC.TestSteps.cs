@@ -2,13 +2,10 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Data;
 using System.Linq;
-using System.Windows.Forms;
 using System.IO;
 using System.Data.OleDb;
 using System.Data.SqlClient;
 using System;
-using ModbusLib;
-using System.Resources;
 using DataTACLib;
 
 namespace DataQCLib

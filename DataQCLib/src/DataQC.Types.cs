@@ -1,8 +1,5 @@
 using System;
-using System.Data.SqlTypes;
 using System.Xml;
-using System.Windows.Forms;
-using System.Data.SqlClient;
 using System.Reflection;
 
 namespace DataQCLib

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.IO;
 using System.Data;
 using System.Data.OleDb;
@@ -9,7 +8,6 @@ using System.Threading;
 using System.Data.SqlClient;
 using DataTACLib;
 using ModbusLib;
-using ZalleTo;
 
 namespace DataQCLib
 {
