@@ -282,7 +282,7 @@ namespace DataQCLib
 
             if (BYPASS_MOD && !RX)
             {
-                WriteValueCB((short)((AF_BP) ? 2 : 1), 40562, false);
+                WriteValueCB(AF_BP ? 2 : 1, 40562, false);
             }
 
             // AirCleaner
@@ -449,8 +449,8 @@ namespace DataQCLib
                     {
                         WriteValueCB(m_nVMinRH * 10, 40580, false);
                         WriteValueCB(m_nVMaxRH * 10, 40581, false);
-                        WriteValueCB((int)m_nMinRH, 40582, false);
-                        WriteValueCB((int)m_nMaxRH, 40583, false);
+                        WriteValueCB(m_nMinRH, 40582, false);
+                        WriteValueCB(m_nMaxRH, 40583, false);
                         if (!IsCommunicating()) return false;
                     }
 
@@ -616,7 +616,7 @@ namespace DataQCLib
 
                     WriteTextToCB(str44004String, 44004, 8);
                     WriteValueCB(nStrNum, 44020, false);
-                    WriteTextToCB(str44030, (ushort)44030, (ushort)4);
+                    WriteTextToCB(str44030, 44030, 4);
                 }
 
                 // Fixed parameter set for the unit with REC_ID 884153. These writes are not
@@ -893,7 +893,7 @@ namespace DataQCLib
                     if (nValueToRestore == 70000)
                     {
                         if (GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), nRegister, ref nValue2))
-                            m_mapRegisterToValueRestore[nRegister] = (int)nValue2;
+                            m_mapRegisterToValueRestore[nRegister] = nValue2;
                     }
                 }
                 // The cached received value is dropped after recording the original, so later

@@ -645,7 +645,7 @@ namespace DataQCLib
 
         public bool SetPostheaterSetpoint(bool bSet)
         {
-            WriteValueCB(bSet ? 400 : 0, (ushort)40425, false, 70001);  // Setpoint to 40C or 0°C
+            WriteValueCB(bSet ? 400 : 0, 40425, false, 70001);  // Setpoint to 40C or 0°C
             return true;
         }
 

@@ -234,7 +234,7 @@ namespace DataQCLib
                     nRtn = formMessage.RESULT;
                     // Reset Counter Board due to a message (end of the message)
                     if (bResetCB && nRtn == 0)
-                        DoReset((short)1);
+                        DoReset(1);
                 }
                 return nRtn;
             }
