@@ -337,7 +337,7 @@ namespace DataQCLib
                     }
                 }
             }
-            catch(InvalidCastException exept)
+            catch(InvalidCastException)
             {
                 m_sBarcodeForced = "0";
             }
@@ -558,7 +558,7 @@ namespace DataQCLib
             {
                 m_nSensorTypeCA = System.Convert.ToInt32(row["Type CA Pressure Sensor"]);
             }
-            catch (InvalidCastException exept)
+            catch (InvalidCastException)
             {
             }
 
@@ -569,7 +569,7 @@ namespace DataQCLib
             {
                 m_nTypeComQC = (TYPE_COM_QC)System.Convert.ToInt32(row["TYPE_COM_QC"]);
             }
-            catch (InvalidCastException exept)
+            catch (InvalidCastException)
             {
             }
             // PS:
@@ -601,7 +601,7 @@ namespace DataQCLib
                     {
                         m_nAirflow = Convert.ToInt32(row["Q_CA_NO_FAN"]);
                     }
-                    catch (InvalidCastException exept)
+                    catch (InvalidCastException)
                     {
                     }
                 }
@@ -611,7 +611,7 @@ namespace DataQCLib
                     {
                         m_nAirflow = Convert.ToInt32(row["débit (CA Mode)"]);
                     }
-                    catch (InvalidCastException exept)
+                    catch (InvalidCastException)
                     {
                     }
                 }
@@ -619,7 +619,7 @@ namespace DataQCLib
                 {
                     m_nTypeBW = Convert.ToInt32(row[m_dataParam.Columns["BW"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 // Checked here because ProcessBarCodes fills m_sUnitName from the label before
@@ -633,7 +633,7 @@ namespace DataQCLib
                 {
                     m_nTQ = Convert.ToInt32(row[m_dataParam.Columns["% débit max (TQ Mode)"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
@@ -643,7 +643,7 @@ namespace DataQCLib
                     if (!(m_nStartTorque > 0))
                         m_nStartTorque = 20;
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                     m_nStartTorque = 20;
                 }
@@ -651,7 +651,7 @@ namespace DataQCLib
                 {
                     m_nAFdPaMin = Convert.ToInt32(row[m_dataParam.Columns["AF dPa MIN"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 // Except where a default is set, an unreadable cell keeps the value from Reset or
@@ -660,112 +660,112 @@ namespace DataQCLib
                 {
                     m_nAFdPaMax = Convert.ToInt32(row[m_dataParam.Columns["AF dPa MAX"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nKW = Convert.ToInt32(row[m_dataParam.Columns["KW 3P (0 si monophasé)"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nMinCO2 = Convert.ToInt32(row[m_dataParam.Columns["MIN_CO2"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nMaxCO2 = Convert.ToInt32(row[m_dataParam.Columns["MAX_CO2"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nVMinCO2 = Convert.ToInt32(row[m_dataParam.Columns["VMIN_CO2"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nVMaxCO2 = Convert.ToInt32(row[m_dataParam.Columns["VMAX_CO2"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nQMinCO2 = Convert.ToInt32(row[m_dataParam.Columns["QMIN_CO2"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nQMaxCO2 = Convert.ToInt32(row[m_dataParam.Columns["QMAX_CO2"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nMinRH = Convert.ToInt32(row[m_dataParam.Columns["MIN_RH"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nMaxRH = Convert.ToInt32(row[m_dataParam.Columns["MAX_RH"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nVMinRH = Convert.ToInt32(row[m_dataParam.Columns["VMIN_RH"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nVMaxRH = Convert.ToInt32(row[m_dataParam.Columns["VMAX_RH"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nQMinRH = Convert.ToInt32(row[m_dataParam.Columns["QMIN_RH"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nQMaxRH = Convert.ToInt32(row[m_dataParam.Columns["QMAX_RH"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nQnominal = Convert.ToInt32(row["Qnominal"]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nRxRPM_10V = Convert.ToInt32(row[m_dataParam.Columns["RX_RPM_AT_10V"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                     // -1 means no RPM at 10V is defined for this type.
                     m_nRxRPM_10V = -1;
@@ -774,7 +774,7 @@ namespace DataQCLib
                 {
                     m_nLP = Convert.ToInt16(row[m_dataParam.Columns["LP"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                     m_nLP = 0;
                 }
