@@ -34,7 +34,7 @@ namespace DataQCLib
                     {
                         files = dirInfo.GetFiles(pattern);
                     }
-                    catch (System.IO.IOException exept)
+                    catch (IOException exept)
                     {
                         ShowMessage(exept.Message);
                         // On a folder read error the member list stays partly filled, but the
@@ -89,7 +89,7 @@ namespace DataQCLib
                 return;
             m_mapRegisterToValueRestore.Clear();
             m_sRecOrder = m_sRecOption = m_sRecSN = "";
-            m_timeStart = System.DateTime.Now;
+            m_timeStart = DateTime.Now;
             m_nTestID = -1;
             m_nRecCID = -1;
             CLI_NUM_DB = -1;
@@ -193,7 +193,7 @@ namespace DataQCLib
             {
                 cnSql.Open();
             }
-            catch (System.Data.SqlClient.SqlException exept)
+            catch (SqlException exept)
             {
                 ShowMessage(exept.Message);
                 return false;
@@ -249,7 +249,7 @@ namespace DataQCLib
             {
                 cnSql1.Open();
             }
-            catch (System.Data.SqlClient.SqlException exept)
+            catch (SqlException exept)
             {
                 ShowMessage(exept.Message);
                 cnSql.Close();
@@ -508,7 +508,7 @@ namespace DataQCLib
             {
                 cnSql1.Open();
             }
-            catch (System.Data.SqlClient.SqlException exept)
+            catch (SqlException exept)
             {
                 ShowMessage(exept.Message);
                 return false;
@@ -556,7 +556,7 @@ namespace DataQCLib
 
             try
             {
-                m_nSensorTypeCA = System.Convert.ToInt32(row["Type CA Pressure Sensor"]);
+                m_nSensorTypeCA = Convert.ToInt32(row["Type CA Pressure Sensor"]);
             }
             catch (InvalidCastException)
             {
@@ -567,7 +567,7 @@ namespace DataQCLib
             m_nTypeComQC = TYPE_COM_QC.UNDEFINED;
             try
             {
-                m_nTypeComQC = (TYPE_COM_QC)System.Convert.ToInt32(row["TYPE_COM_QC"]);
+                m_nTypeComQC = (TYPE_COM_QC)Convert.ToInt32(row["TYPE_COM_QC"]);
             }
             catch (InvalidCastException)
             {

@@ -711,7 +711,7 @@ namespace DataQCLib
                 {
                     arRows = dt.Select(string.Format("Steps='{0}'", sMessageError.Replace("'", "''")));
                 }
-                catch (System.Data.SyntaxErrorException)
+                catch (SyntaxErrorException)
                 {
                 }
             }

@@ -312,14 +312,14 @@ namespace DataQCLib
 
                     if (CO2_TO_TEST)
                     {
-                        if (!GetRegisterValueReceived((ushort)System.Convert.ToInt32(m_sModbusAddress), 40055, ref uState))
+                        if (!GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40055, ref uState))
                         {
                             sStepID = "STEP_SET_QC_PARAM";
                             sFailureMessage = "Relecture registre état impossible";
                             return false;
                         }
 
-                        if (!GetRegisterValueReceived((ushort)System.Convert.ToInt32(m_sModbusAddress), 40101, ref uValForUnit) || !GetRegisterValueReceived((ushort)System.Convert.ToInt32(m_sModbusAddress), 40100, ref uValCust))
+                        if (!GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40101, ref uValForUnit) || !GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40100, ref uValCust))
                         {
                             sStepID = "STEP_SET_QC_PARAM";
                             sFailureMessage = "Relecture registre état impossible";
@@ -406,14 +406,14 @@ namespace DataQCLib
                 // Qмин/qмакс
                 if (!m_bAirCleaner && (CO2_TO_TEST || RH_TO_TEST || m_bPotentiometer))
                 {
-                    if (!GetRegisterValueReceived((ushort)System.Convert.ToInt32(m_sModbusAddress), 40055, ref uState))
+                    if (!GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40055, ref uState))
                     {
                         sStepID = "STEP_SET_QC_PARAM";
                         sFailureMessage = "Relecture registre état impossible";
                         return false;
                     }
 
-                    if (!GetRegisterValueReceived((ushort)System.Convert.ToInt32(m_sModbusAddress), 40101, ref uValForUnit) || !GetRegisterValueReceived((ushort)System.Convert.ToInt32(m_sModbusAddress), 40100, ref uValCust))
+                    if (!GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40101, ref uValForUnit) || !GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40100, ref uValCust))
                     {
                         sStepID = "STEP_SET_QC_PARAM";
                         sFailureMessage = "Relecture registre état impossible";
@@ -560,7 +560,7 @@ namespace DataQCLib
                     // serial aborts with false before the model registers are written.
                     try
                     {
-                        nID = System.Convert.ToInt32(REC_SN);
+                        nID = Convert.ToInt32(REC_SN);
                     }
                     catch (FormatException ex)
                     {
@@ -608,7 +608,7 @@ namespace DataQCLib
                     ushort nStrNum = 0;
                     try
                     {
-                        nStrNum = System.Convert.ToUInt16(str44020);
+                        nStrNum = Convert.ToUInt16(str44020);
                     }
                     catch (FormatException)
                     {

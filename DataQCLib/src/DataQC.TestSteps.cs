@@ -160,7 +160,7 @@ namespace DataQCLib
                     // missing source leaves the destination's firmware files in place.
                     string sDirSource = dr[m_dataVS.Columns["Folder VS TACtouch"].Ordinal].ToString();
                     if (!Directory.Exists(sDirSource)) return "Source directory not found:" + sDirSource;
-                    foreach (FileInfo fi in files) System.IO.File.Delete(fi.FullName);
+                    foreach (FileInfo fi in files) File.Delete(fi.FullName);
                     DirectoryInfo diSource = new DirectoryInfo(sDirSource);
                     FileInfo[] filesSource = diSource.GetFiles(sExtension);
                     foreach (FileInfo fiSource in filesSource)
@@ -171,7 +171,7 @@ namespace DataQCLib
                         string sDestination = m_sDirDestVersionHMI + fiSource.Name;
                         try
                         {
-                            System.IO.File.Copy(sSource, sDestination, true);
+                            File.Copy(sSource, sDestination, true);
                         }
                         catch (UnauthorizedAccessException e)
                         {
