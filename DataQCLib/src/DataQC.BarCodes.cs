@@ -45,11 +45,11 @@ namespace DataQCLib
                     // loop through the array of fileinfo objects  
                     foreach(var file in files)
                     {
-                        string sFileNameWithPath_ = file.Name; 
+                        string sFileName = file.Name; 
                         string sVersionH = "";
                         if (!(file.Name.IndexOf('.') < 0))
-                            sFileNameWithPath_ = file.Name.Substring(0, file.Name.LastIndexOf('.')).Trim();
-                        string[] arSplited = sFileNameWithPath_.Split('_');
+                            sFileName = file.Name.Substring(0, file.Name.LastIndexOf('.')).Trim();
+                        string[] arSplited = sFileName.Split('_');
                         foreach (string part in arSplited)
                         {
                             // Only a part that begins with capital H and contains a dot is taken
@@ -286,10 +286,10 @@ namespace DataQCLib
             m_bAirCleaner = (nRcCode == 870013) || (nRcCode == 870024);// Nov 2023: add 870024 for MUC-UV
             
             // Fill REC_DATA
-            string sNewOptions = sOptions.Substring(0, 6);
+            string sScannedCID = sOptions.Substring(0, 6);
             // Compared as text with the plain decimal CID, so "012345" will not match a CID of
             // 12345.
-            if (sNewOptions != String.Format("{0}", m_nRecCID))
+            if (sScannedCID != String.Format("{0}", m_nRecCID))
             {
                 sResult = "Résultat: test échoué.\r\nCID bon de commande différent de celui correspondant au n° de série sur étiquette grise!";
                 cnSql.Close();
@@ -322,7 +322,7 @@ namespace DataQCLib
                 {
                     string sForcedCID = m_sBarcodeForced.Substring(0, 6);
                     // A forced barcode must belong to the same type CID as the scanned one.
-                    if (sNewOptions != sForcedCID)
+                    if (sScannedCID != sForcedCID)
                     {
                         sResult = "Résultat: test échoué.\r\nCID bar code dans fichier de configuration différent de celui du groupe!";
                         cnSql.Close();
@@ -485,7 +485,7 @@ namespace DataQCLib
             // added.
             command.Parameters.AddWithValue("@order", sOrder ?? "");
             command.Parameters.AddWithValue("@barcode", sBarCodeInput ?? "");
-            command.Parameters.AddWithValue("@typecid", sNewOptions);
+            command.Parameters.AddWithValue("@typecid", sScannedCID);
             ExecuteQuerrySafe(cnSql, command);
             cnSql.Close();
             sResult = "Résultat: vérification et enregistrements réussits!";
@@ -536,9 +536,9 @@ namespace DataQCLib
             // Convert REC ID into PS ID:
             // - Local DB
             String sQueryString = String.Format("SELECT * FROM [CID_Param$] WHERE [Scanned CID(TYPE_CID)] = {0}", m_nRecCID);
-            OleDbDataAdapter ExcelDataset = new OleDbDataAdapter(sQueryString, connString);
+            OleDbDataAdapter excelAdapter = new OleDbDataAdapter(sQueryString, connString);
             DataSet ParamDataSet = new DataSet();
-            ExcelDataset.Fill(ParamDataSet, "CID_Param");
+            excelAdapter.Fill(ParamDataSet, "CID_Param");
             m_dataParamRec = ParamDataSet.Tables["CID_Param"];
             if (m_dataParamRec.Rows.Count == 0)
             {
@@ -575,9 +575,9 @@ namespace DataQCLib
             // PS:
             // One row per Groupe of CID
             sQueryString = String.Format("SELECT * FROM [TAC_CID_param$] WHERE TYPE = {0}", m_nRecCID_PS);
-            ExcelDataset = new OleDbDataAdapter(sQueryString, connString);
+            excelAdapter = new OleDbDataAdapter(sQueryString, connString);
             ParamDataSet = new DataSet();
-            ExcelDataset.Fill(ParamDataSet, "TAC_CID_Param");
+            excelAdapter.Fill(ParamDataSet, "TAC_CID_Param");
             m_dataParam = ParamDataSet.Tables["TAC_CID_Param"];
             // The in-memory filter checks again for duplicates of the type.
             DataRow[] arRows = m_dataParam.Select(String.Format("Type = {0}", m_nRecCID_PS));
@@ -781,9 +781,9 @@ namespace DataQCLib
             }
             // Custom Checks
             sQueryString = String.Format("SELECT * FROM [CustomCheck$] WHERE (CUSTOMER_ID = {0} OR CUSTOMER_ID = 0) AND (CID_START <= {1} OR CID_START = 0) AND (CID_END >= {1} OR CID_END = 0)", CLI_NUM_DB, m_nRecCID);
-            ExcelDataset = new OleDbDataAdapter(sQueryString, connString);
+            excelAdapter = new OleDbDataAdapter(sQueryString, connString);
             ParamDataSet = new DataSet();
-            ExcelDataset.Fill(ParamDataSet, "CustomCheck");
+            excelAdapter.Fill(ParamDataSet, "CustomCheck");
             m_dataCustomCheck = ParamDataSet.Tables["CustomCheck"];
 
             return true;

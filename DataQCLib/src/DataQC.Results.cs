@@ -213,11 +213,11 @@ namespace DataQCLib
                     m_zalleTo.VER_MAJ, m_zalleTo.VER_MIN, m_zalleTo.VER_REV, m_zalleTo.VER_BUILD, m_zalleTo.VH);
             else
             {
-                for (short sIndex = 0; sIndex < arRowsToPrint.Count; sIndex++)
+                for (short nIndex = 0; nIndex < arRowsToPrint.Count; nIndex++)
                 {
-                    if (sIndex > 0)
+                    if (nIndex > 0)
                         sLabelTxt += "\r\n";
-                    sLabelTxt += arRowsToPrint[sIndex];
+                    sLabelTxt += arRowsToPrint[nIndex];
                 }
             }
                 

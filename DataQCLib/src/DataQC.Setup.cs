@@ -578,13 +578,13 @@ namespace DataQCLib
                     WriteValueCB(nNumber, 49159, false);
 
                     // Имя вентустановки
-                    string str44004String = m_sUnitName;
+                    string str44004 = m_sUnitName;
                     string str44020 = "";
                     string str44030 = "";
 
                     // Collapses repeated spaces. This only affects the name used when no "
                     // <digit>" is found; the split below works on the original m_sUnitName.
-                    for (; str44004String.IndexOf("  ") >= 0; str44004String = str44004String.Replace("  ", " ")) ;
+                    for (; str44004.IndexOf("  ") >= 0; str44004 = str44004.Replace("  ", " ")) ;
 
                     // Splits the unit name at the first " <digit>", whichever digit it is. For
                     // example, "AHU X 450 HP 2" gives "AHU X", 450 and "HP 2". A non-numeric
@@ -598,7 +598,7 @@ namespace DataQCLib
                     {
                         int secondSpaceIndex = m_sUnitName.IndexOf(" ", startIndex + 1);
                         secondSpaceIndex = secondSpaceIndex < 0 ? m_sUnitName.Length : secondSpaceIndex;
-                        str44004String = m_sUnitName.Substring(0, startIndex);
+                        str44004 = m_sUnitName.Substring(0, startIndex);
                         str44020 = m_sUnitName.Substring(startIndex + 1, (secondSpaceIndex) - startIndex - 1);
                         str44030 = secondSpaceIndex < m_sUnitName.Length ? m_sUnitName.Substring(secondSpaceIndex + 1) : "";
                     }
@@ -614,7 +614,7 @@ namespace DataQCLib
                     {
                     }
 
-                    WriteTextToCB(str44004String, 44004, 8);
+                    WriteTextToCB(str44004, 44004, 8);
                     WriteValueCB(nStrNum, 44020, false);
                     WriteTextToCB(str44030, 44030, 4);
                 }
@@ -886,14 +886,14 @@ namespace DataQCLib
                 if (!m_mapRegisterToValueRestore.ContainsKey(nRegister))
                 {
                     m_mapRegisterToValueRestore.Add(nRegister, nValueToRestore);
-                    short nValue2 = -2;
+                    short nValueReceived = -2;
                     // With the 70000 marker, a value already received for this register replaces
                     // the marker at once; otherwise the marker stays until ReadDoneEvent fills it
                     // in.
                     if (nValueToRestore == 70000)
                     {
-                        if (GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), nRegister, ref nValue2))
-                            m_mapRegisterToValueRestore[nRegister] = nValue2;
+                        if (GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), nRegister, ref nValueReceived))
+                            m_mapRegisterToValueRestore[nRegister] = nValueReceived;
                     }
                 }
                 // The cached received value is dropped after recording the original, so later
@@ -912,12 +912,12 @@ namespace DataQCLib
         /// </summary>
         public override void WriteRegistersAsynchronous()
         {
-            bool bStatusRestoreReceived = false;
-            for (short i = 0; !bStatusRestoreReceived && i < m_arRegistersToWrite.Count; i++)
-                bStatusRestoreReceived = m_mapRegisterToValueRestore.ContainsKey(m_arRegistersToWrite[i]) && m_mapRegisterToValueRestore[m_arRegistersToWrite[i]] == 70000;
+            bool bRestoreValueAwaited = false;
+            for (short i = 0; !bRestoreValueAwaited && i < m_arRegistersToWrite.Count; i++)
+                bRestoreValueAwaited = m_mapRegisterToValueRestore.ContainsKey(m_arRegistersToWrite[i]) && m_mapRegisterToValueRestore[m_arRegistersToWrite[i]] == 70000;
 
 
-            if (bStatusRestoreReceived)
+            if (bRestoreValueAwaited)
             {
                 ReadRegistersAsynchronous(0, 0);
                 return;
@@ -966,7 +966,7 @@ namespace DataQCLib
             }
 
             short nCondNum = 0;
-            short nLabelWoCostumer = 0;
+            short nLabelWoCustomer = 0;
 
             for (nCondNum = 0; nCondNum < arRows.Length; nCondNum++)
             {
@@ -975,12 +975,12 @@ namespace DataQCLib
                 {
                     break;
                 }
-                nLabelWoCostumer = (short)(arRows[nCondNum]["CLINUM"].ToString() == "0" ? nLabelWoCostumer + 1 : nLabelWoCostumer);
+                nLabelWoCustomer = (short)(arRows[nCondNum]["CLINUM"].ToString() == "0" ? nLabelWoCustomer + 1 : nLabelWoCustomer);
             }
 
             if (nCondNum >= arRows.Length)
             {
-                nCustomerInTable = (short)(nLabelWoCostumer == arRows.Length ? 0 : nCustomerInTable);
+                nCustomerInTable = (short)(nLabelWoCustomer == arRows.Length ? 0 : nCustomerInTable);
                 return "";
             }
 

@@ -881,18 +881,18 @@ namespace DataQCLib
         {
             short nResponse = 0;
             // get back bypass and rotor speeds
-            List<KeyValuePair<ushort, int>> myList = m_mapRegisterToValueRestore.ToList();
-            for (short j = 0; j < myList.Count; j++)
+            List<KeyValuePair<ushort, int>> arRestoreEntries = m_mapRegisterToValueRestore.ToList();
+            for (short j = 0; j < arRestoreEntries.Count; j++)
             {
                 // Only entries whose stored value is 70000 or more are refreshed from the board.
                 // The writes here that pass 70001 as the last argument appear to register such an
                 // entry, so the register's live value replaces the marker before the base class
                 // picks the next group to read. The loop stops at the first failed read, which
                 // leaves the later entries still holding the marker.
-                if (myList[j].Value < 70000) continue;
-                if (!GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), myList[j].Key, ref nResponse))
+                if (arRestoreEntries[j].Value < 70000) continue;
+                if (!GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), arRestoreEntries[j].Key, ref nResponse))
                     break;
-                m_mapRegisterToValueRestore[myList[j].Key] = nResponse;
+                m_mapRegisterToValueRestore[arRestoreEntries[j].Key] = nResponse;
             }
 
             // The restore map must be refreshed before this call, because the base selection runs

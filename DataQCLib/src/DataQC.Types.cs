@@ -327,17 +327,17 @@ namespace DataQCLib
 		public void SaveComUSB(string sCom)
 		{
 			this.m_sPortRTU = sCom;
-			XmlNodeList doc;
+			XmlNodeList nodeList;
 			XmlNode cardNode;
 
-			doc = this.m_docConfig.GetElementsByTagName("ConfigUSB");
+			nodeList = this.m_docConfig.GetElementsByTagName("ConfigUSB");
 			cardNode = null;
 
 			// Zero or duplicate ConfigUSB nodes are skipped rather than guessed at, and a missing
 			// Port attribute is not created.
-			if (doc.Count == 1)
+			if (nodeList.Count == 1)
 			{
-				cardNode = doc.Item(0);
+				cardNode = nodeList.Item(0);
 				for (int i = 0; cardNode != null && i < cardNode.Attributes.Count; i++)
 				{
 					if (cardNode.Attributes[i].Name == "Port")
@@ -358,17 +358,17 @@ namespace DataQCLib
 			// disk and can throw on a save failure.
 			set { m_sPortRTUWattMeter = value;
 
-			XmlNodeList doc;
+			XmlNodeList nodeList;
 			XmlNode cardNode;
 
-			doc = this.m_docConfig.GetElementsByTagName("ConfigWattMeter");
+			nodeList = this.m_docConfig.GetElementsByTagName("ConfigWattMeter");
 			cardNode = null;
 
 			// Same rule as the USB port: only a single ConfigWattMeter node with an existing Port
 			// attribute is updated.
-			if (doc.Count == 1)
+			if (nodeList.Count == 1)
 			{
-				cardNode = doc.Item(0);
+				cardNode = nodeList.Item(0);
 				for (int i = 0; cardNode != null && i < cardNode.Attributes.Count; i++)
 				{
 					if (cardNode.Attributes[i].Name == "Port")

@@ -270,10 +270,10 @@ namespace DataQCLib
             // The UDL file is opened through OLE DB only to read its server and database names;
             // the SQL connection uses the QC credentials instead.
             connectionUDL = new OleDbConnection(string.Format("File Name= {0}", m_sUdl_dbEDNAQC));
-            SqlConnection connectionODBC = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};", connectionUDL.DataSource, connectionUDL.Database, m_gDB_QC_User, m_gDB_QC_Pswd));
+            SqlConnection connectionSQL = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};", connectionUDL.DataSource, connectionUDL.Database, m_gDB_QC_User, m_gDB_QC_Pswd));
             try
             {
-                connectionODBC.Open();
+                connectionSQL.Open();
             }
             catch (SqlException e)
             {
@@ -300,12 +300,12 @@ namespace DataQCLib
             {
                 ShowMessage(e.Message);
                 // If reading fails, nothing is run and the file is kept.
-                connectionODBC.Close();
+                connectionSQL.Close();
                 return;
             }
-            SqlCommand command = new SqlCommand(sQuerry, connectionODBC);
+            SqlCommand command = new SqlCommand(sQuerry, connectionSQL);
             // From DataTAC
-            ExecuteQuerrySafe(connectionODBC, command);
+            ExecuteQuerrySafe(connectionSQL, command);
             File.Delete(sFile);
         }
 
