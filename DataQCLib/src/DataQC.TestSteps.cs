@@ -18,8 +18,7 @@ namespace DataQCLib
             if (nOptionIndex >= m_dataOptionsAC.Rows.Count) return null;
             DataRow dataRow = m_dataOptionsAC.Rows[nOptionIndex];
             // Column 0 holds the option name, and columns 1 onward hold its values.
-            string s = dataRow.ItemArray.Length > 0 ? dataRow.ItemArray[0].ToString().Trim() : "";
-            return s;
+            return dataRow.ItemArray.Length > 0 ? dataRow.ItemArray[0].ToString().Trim() : "";
         }
 
         public List<string> GetOptionAC(short nOptionIndex)

@@ -327,11 +327,8 @@ namespace DataQCLib
 		public void SaveComUSB(string sCom)
 		{
 			this.m_sPortRTU = sCom;
-			XmlNodeList nodeList;
-			XmlNode cardNode;
-
-			nodeList = this.m_docConfig.GetElementsByTagName("ConfigUSB");
-			cardNode = null;
+			XmlNodeList nodeList = this.m_docConfig.GetElementsByTagName("ConfigUSB");
+			XmlNode cardNode = null;
 
 			// Zero or duplicate ConfigUSB nodes are skipped rather than guessed at, and a missing
 			// Port attribute is not created.
@@ -358,11 +355,8 @@ namespace DataQCLib
 			// disk and can throw on a save failure.
 			set { m_sPortRTUWattMeter = value;
 
-			XmlNodeList nodeList;
-			XmlNode cardNode;
-
-			nodeList = this.m_docConfig.GetElementsByTagName("ConfigWattMeter");
-			cardNode = null;
+			XmlNodeList nodeList = this.m_docConfig.GetElementsByTagName("ConfigWattMeter");
+			XmlNode cardNode = null;
 
 			// Same rule as the USB port: only a single ConfigWattMeter node with an existing Port
 			// attribute is updated.
