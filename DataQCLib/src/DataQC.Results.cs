@@ -738,7 +738,7 @@ namespace DataQCLib
                 return arErrorsRet;
             }
 
-            string sRequest = string.Format("SELECT ERROR_CODE from ERROR_CODES WHERE");
+            string sRequest = "SELECT ERROR_CODE from ERROR_CODES WHERE";
             if (sStepsFailed != "")
                 sRequest += " FAILED_STEP LIKE '%' + @StepsFailed OR FAILED_STEP LIKE '%' + @StepsFailed + ';%'";
             if (sStepsFailed != "" && sStepsFailedMsg != "")
@@ -747,7 +747,7 @@ namespace DataQCLib
                 sRequest += " FAILED_STEP LIKE '%' + @StepsFailedMsg OR FAILED_STEP LIKE '%' + @StepsFailedMsg + ';%'";
             // With both filters empty, every code is returned.
             if (sStepsFailed == "" && sStepsFailedMsg == "")
-                sRequest = string.Format("SELECT ERROR_CODE from ERROR_CODES");
+                sRequest = "SELECT ERROR_CODE from ERROR_CODES";
             sRequest += " ORDER BY ERROR_CODE";
                     
             System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand(sRequest, conn);
@@ -759,7 +759,7 @@ namespace DataQCLib
             // When nothing matches, the full list of error codes is returned instead.
             if (data.Rows.Count == 0)
             {
-                sRequest = string.Format("SELECT ERROR_CODE from ERROR_CODES");
+                sRequest = "SELECT ERROR_CODE from ERROR_CODES";
                 cmd = new System.Data.SqlClient.SqlCommand(sRequest, conn);
                 da = new System.Data.SqlClient.SqlDataAdapter(cmd);
                 data = new DataTable();
