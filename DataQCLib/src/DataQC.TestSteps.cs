@@ -624,8 +624,8 @@ namespace DataQCLib
         }
         public void UnforceBypass()
         {
-            // Releasing with 70001 marks the register for restore tracking. The forcing writes
-            // above pass 0 and do not mark it.
+            // Releasing with 70001 leaves the register out of restore tracking. The forcing writes
+            // above pass 0, so the first of them records 0 as the value to restore.
             WriteValueCB(0, 40223, false, 70001);
         }
 
@@ -884,7 +884,7 @@ namespace DataQCLib
             for (short j = 0; j < arRestoreEntries.Count; j++)
             {
                 // Only entries whose stored value is 70000 or more are refreshed from the board.
-                // The writes here that pass 70001 as the last argument appear to register such an
+                // The WriteValueCB calls that pass 70000 as the last argument register such an
                 // entry, so the register's live value replaces the marker before the base class
                 // picks the next group to read. The loop stops at the first failed read, which
                 // leaves the later entries still holding the marker.

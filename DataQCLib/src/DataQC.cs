@@ -304,7 +304,6 @@ namespace DataQCLib
                 return;
             }
             SqlCommand command = new SqlCommand(sQuerry, connectionSQL);
-            // From DataTAC
             ExecuteQuerrySafe(connectionSQL, command);
             File.Delete(sFile);
         }
