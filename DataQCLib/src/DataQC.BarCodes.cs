@@ -2,9 +2,7 @@ using System;
 using System.Data;
 using System.Data.OleDb;
 using System.Data.SqlClient;
-using System.Runtime.Remoting.Messaging;
 using DataTACLib;
-using ModbusLib;
 
 using System.IO;
 using System.Collections.Generic;
@@ -36,7 +34,7 @@ namespace DataQCLib
                     {
                         files = dirInfo.GetFiles(pattern);
                     }
-                    catch (System.IO.IOException exept)
+                    catch (IOException exept)
                     {
                         ShowMessage(exept.Message);
                         // On a folder read error the member list stays partly filled, but the
@@ -47,11 +45,11 @@ namespace DataQCLib
                     // loop through the array of fileinfo objects  
                     foreach(var file in files)
                     {
-                        string sFileNameWithPath_ = file.Name; 
+                        string sFileName = file.Name; 
                         string sVersionH = "";
                         if (!(file.Name.IndexOf('.') < 0))
-                            sFileNameWithPath_ = file.Name.Substring(0, file.Name.LastIndexOf('.')).Trim();
-                        string[] arSplited = sFileNameWithPath_.Split('_');
+                            sFileName = file.Name.Substring(0, file.Name.LastIndexOf('.')).Trim();
+                        string[] arSplited = sFileName.Split('_');
                         foreach (string part in arSplited)
                         {
                             // Only a part that begins with capital H and contains a dot is taken
@@ -91,7 +89,7 @@ namespace DataQCLib
                 return;
             m_mapRegisterToValueRestore.Clear();
             m_sRecOrder = m_sRecOption = m_sRecSN = "";
-            m_timeStart = System.DateTime.Now;
+            m_timeStart = DateTime.Now;
             m_nTestID = -1;
             m_nRecCID = -1;
             CLI_NUM_DB = -1;
@@ -195,7 +193,7 @@ namespace DataQCLib
             {
                 cnSql.Open();
             }
-            catch (System.Data.SqlClient.SqlException exept)
+            catch (SqlException exept)
             {
                 ShowMessage(exept.Message);
                 return false;
@@ -251,7 +249,7 @@ namespace DataQCLib
             {
                 cnSql1.Open();
             }
-            catch (System.Data.SqlClient.SqlException exept)
+            catch (SqlException exept)
             {
                 ShowMessage(exept.Message);
                 cnSql.Close();
@@ -288,10 +286,10 @@ namespace DataQCLib
             m_bAirCleaner = (nRcCode == 870013) || (nRcCode == 870024);// Nov 2023: add 870024 for MUC-UV
             
             // Fill REC_DATA
-            string sNewOptions = sOptions.Substring(0, 6);
+            string sScannedCID = sOptions.Substring(0, 6);
             // Compared as text with the plain decimal CID, so "012345" will not match a CID of
             // 12345.
-            if (sNewOptions != String.Format("{0}", m_nRecCID))
+            if (sScannedCID != String.Format("{0}", m_nRecCID))
             {
                 sResult = "Résultat: test échoué.\r\nCID bon de commande différent de celui correspondant au n° de série sur étiquette grise!";
                 cnSql.Close();
@@ -324,7 +322,7 @@ namespace DataQCLib
                 {
                     string sForcedCID = m_sBarcodeForced.Substring(0, 6);
                     // A forced barcode must belong to the same type CID as the scanned one.
-                    if (sNewOptions != sForcedCID)
+                    if (sScannedCID != sForcedCID)
                     {
                         sResult = "Résultat: test échoué.\r\nCID bar code dans fichier de configuration différent de celui du groupe!";
                         cnSql.Close();
@@ -339,7 +337,7 @@ namespace DataQCLib
                     }
                 }
             }
-            catch(InvalidCastException exept)
+            catch(InvalidCastException)
             {
                 m_sBarcodeForced = "0";
             }
@@ -487,7 +485,7 @@ namespace DataQCLib
             // added.
             command.Parameters.AddWithValue("@order", sOrder ?? "");
             command.Parameters.AddWithValue("@barcode", sBarCodeInput ?? "");
-            command.Parameters.AddWithValue("@typecid", sNewOptions);
+            command.Parameters.AddWithValue("@typecid", sScannedCID);
             ExecuteQuerrySafe(cnSql, command);
             cnSql.Close();
             sResult = "Résultat: vérification et enregistrements réussits!";
@@ -510,7 +508,7 @@ namespace DataQCLib
             {
                 cnSql1.Open();
             }
-            catch (System.Data.SqlClient.SqlException exept)
+            catch (SqlException exept)
             {
                 ShowMessage(exept.Message);
                 return false;
@@ -538,9 +536,9 @@ namespace DataQCLib
             // Convert REC ID into PS ID:
             // - Local DB
             String sQueryString = String.Format("SELECT * FROM [CID_Param$] WHERE [Scanned CID(TYPE_CID)] = {0}", m_nRecCID);
-            OleDbDataAdapter ExcelDataset = new OleDbDataAdapter(sQueryString, connString);
+            OleDbDataAdapter excelAdapter = new OleDbDataAdapter(sQueryString, connString);
             DataSet ParamDataSet = new DataSet();
-            ExcelDataset.Fill(ParamDataSet, "CID_Param");
+            excelAdapter.Fill(ParamDataSet, "CID_Param");
             m_dataParamRec = ParamDataSet.Tables["CID_Param"];
             if (m_dataParamRec.Rows.Count == 0)
             {
@@ -558,9 +556,9 @@ namespace DataQCLib
 
             try
             {
-                m_nSensorTypeCA = System.Convert.ToInt32(row["Type CA Pressure Sensor"]);
+                m_nSensorTypeCA = Convert.ToInt32(row["Type CA Pressure Sensor"]);
             }
-            catch (InvalidCastException exept)
+            catch (InvalidCastException)
             {
             }
 
@@ -569,17 +567,17 @@ namespace DataQCLib
             m_nTypeComQC = TYPE_COM_QC.UNDEFINED;
             try
             {
-                m_nTypeComQC = (TYPE_COM_QC)System.Convert.ToInt32(row["TYPE_COM_QC"]);
+                m_nTypeComQC = (TYPE_COM_QC)Convert.ToInt32(row["TYPE_COM_QC"]);
             }
-            catch (InvalidCastException exept)
+            catch (InvalidCastException)
             {
             }
             // PS:
             // One row per Groupe of CID
             sQueryString = String.Format("SELECT * FROM [TAC_CID_param$] WHERE TYPE = {0}", m_nRecCID_PS);
-            ExcelDataset = new OleDbDataAdapter(sQueryString, connString);
+            excelAdapter = new OleDbDataAdapter(sQueryString, connString);
             ParamDataSet = new DataSet();
-            ExcelDataset.Fill(ParamDataSet, "TAC_CID_Param");
+            excelAdapter.Fill(ParamDataSet, "TAC_CID_Param");
             m_dataParam = ParamDataSet.Tables["TAC_CID_Param"];
             // The in-memory filter checks again for duplicates of the type.
             DataRow[] arRows = m_dataParam.Select(String.Format("Type = {0}", m_nRecCID_PS));
@@ -603,7 +601,7 @@ namespace DataQCLib
                     {
                         m_nAirflow = Convert.ToInt32(row["Q_CA_NO_FAN"]);
                     }
-                    catch (InvalidCastException exept)
+                    catch (InvalidCastException)
                     {
                     }
                 }
@@ -613,7 +611,7 @@ namespace DataQCLib
                     {
                         m_nAirflow = Convert.ToInt32(row["débit (CA Mode)"]);
                     }
-                    catch (InvalidCastException exept)
+                    catch (InvalidCastException)
                     {
                     }
                 }
@@ -621,7 +619,7 @@ namespace DataQCLib
                 {
                     m_nTypeBW = Convert.ToInt32(row[m_dataParam.Columns["BW"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 // Checked here because ProcessBarCodes fills m_sUnitName from the label before
@@ -635,7 +633,7 @@ namespace DataQCLib
                 {
                     m_nTQ = Convert.ToInt32(row[m_dataParam.Columns["% débit max (TQ Mode)"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
@@ -645,7 +643,7 @@ namespace DataQCLib
                     if (!(m_nStartTorque > 0))
                         m_nStartTorque = 20;
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                     m_nStartTorque = 20;
                 }
@@ -653,7 +651,7 @@ namespace DataQCLib
                 {
                     m_nAFdPaMin = Convert.ToInt32(row[m_dataParam.Columns["AF dPa MIN"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 // Except where a default is set, an unreadable cell keeps the value from Reset or
@@ -662,112 +660,112 @@ namespace DataQCLib
                 {
                     m_nAFdPaMax = Convert.ToInt32(row[m_dataParam.Columns["AF dPa MAX"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nKW = Convert.ToInt32(row[m_dataParam.Columns["KW 3P (0 si monophasé)"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nMinCO2 = Convert.ToInt32(row[m_dataParam.Columns["MIN_CO2"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nMaxCO2 = Convert.ToInt32(row[m_dataParam.Columns["MAX_CO2"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nVMinCO2 = Convert.ToInt32(row[m_dataParam.Columns["VMIN_CO2"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nVMaxCO2 = Convert.ToInt32(row[m_dataParam.Columns["VMAX_CO2"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nQMinCO2 = Convert.ToInt32(row[m_dataParam.Columns["QMIN_CO2"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nQMaxCO2 = Convert.ToInt32(row[m_dataParam.Columns["QMAX_CO2"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nMinRH = Convert.ToInt32(row[m_dataParam.Columns["MIN_RH"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nMaxRH = Convert.ToInt32(row[m_dataParam.Columns["MAX_RH"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nVMinRH = Convert.ToInt32(row[m_dataParam.Columns["VMIN_RH"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nVMaxRH = Convert.ToInt32(row[m_dataParam.Columns["VMAX_RH"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nQMinRH = Convert.ToInt32(row[m_dataParam.Columns["QMIN_RH"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nQMaxRH = Convert.ToInt32(row[m_dataParam.Columns["QMAX_RH"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nQnominal = Convert.ToInt32(row["Qnominal"]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                 }
                 try
                 {
                     m_nRxRPM_10V = Convert.ToInt32(row[m_dataParam.Columns["RX_RPM_AT_10V"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                     // -1 means no RPM at 10V is defined for this type.
                     m_nRxRPM_10V = -1;
@@ -776,16 +774,16 @@ namespace DataQCLib
                 {
                     m_nLP = Convert.ToInt16(row[m_dataParam.Columns["LP"].Ordinal]);
                 }
-                catch (InvalidCastException exept)
+                catch (InvalidCastException)
                 {
                     m_nLP = 0;
                 }
             }
             // Custom Checks
             sQueryString = String.Format("SELECT * FROM [CustomCheck$] WHERE (CUSTOMER_ID = {0} OR CUSTOMER_ID = 0) AND (CID_START <= {1} OR CID_START = 0) AND (CID_END >= {1} OR CID_END = 0)", CLI_NUM_DB, m_nRecCID);
-            ExcelDataset = new OleDbDataAdapter(sQueryString, connString);
+            excelAdapter = new OleDbDataAdapter(sQueryString, connString);
             ParamDataSet = new DataSet();
-            ExcelDataset.Fill(ParamDataSet, "CustomCheck");
+            excelAdapter.Fill(ParamDataSet, "CustomCheck");
             m_dataCustomCheck = ParamDataSet.Tables["CustomCheck"];
 
             return true;

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
-using System.Linq;
 
 namespace DataQCLib
 {
@@ -214,11 +213,11 @@ namespace DataQCLib
                     m_zalleTo.VER_MAJ, m_zalleTo.VER_MIN, m_zalleTo.VER_REV, m_zalleTo.VER_BUILD, m_zalleTo.VH);
             else
             {
-                for (short sIndex = 0; sIndex < arRowsToPrint.Count; sIndex++)
+                for (short nIndex = 0; nIndex < arRowsToPrint.Count; nIndex++)
                 {
-                    if (sIndex > 0)
+                    if (nIndex > 0)
                         sLabelTxt += "\r\n";
-                    sLabelTxt += arRowsToPrint[sIndex];
+                    sLabelTxt += arRowsToPrint[nIndex];
                 }
             }
                 
@@ -712,7 +711,7 @@ namespace DataQCLib
                 {
                     arRows = dt.Select(string.Format("Steps='{0}'", sMessageError.Replace("'", "''")));
                 }
-                catch (System.Data.SyntaxErrorException ex)
+                catch (SyntaxErrorException)
                 {
                 }
             }
@@ -739,7 +738,7 @@ namespace DataQCLib
                 return arErrorsRet;
             }
 
-            string sRequest = string.Format("SELECT ERROR_CODE from ERROR_CODES WHERE");
+            string sRequest = "SELECT ERROR_CODE from ERROR_CODES WHERE";
             if (sStepsFailed != "")
                 sRequest += " FAILED_STEP LIKE '%' + @StepsFailed OR FAILED_STEP LIKE '%' + @StepsFailed + ';%'";
             if (sStepsFailed != "" && sStepsFailedMsg != "")
@@ -748,7 +747,7 @@ namespace DataQCLib
                 sRequest += " FAILED_STEP LIKE '%' + @StepsFailedMsg OR FAILED_STEP LIKE '%' + @StepsFailedMsg + ';%'";
             // With both filters empty, every code is returned.
             if (sStepsFailed == "" && sStepsFailedMsg == "")
-                sRequest = string.Format("SELECT ERROR_CODE from ERROR_CODES");
+                sRequest = "SELECT ERROR_CODE from ERROR_CODES";
             sRequest += " ORDER BY ERROR_CODE";
                     
             System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand(sRequest, conn);
@@ -760,7 +759,7 @@ namespace DataQCLib
             // When nothing matches, the full list of error codes is returned instead.
             if (data.Rows.Count == 0)
             {
-                sRequest = string.Format("SELECT ERROR_CODE from ERROR_CODES");
+                sRequest = "SELECT ERROR_CODE from ERROR_CODES";
                 cmd = new System.Data.SqlClient.SqlCommand(sRequest, conn);
                 da = new System.Data.SqlClient.SqlDataAdapter(cmd);
                 data = new DataTable();

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Windows.Forms;
 using DataTACLib;
 using System.Data;
 using ModbusLib;
@@ -284,7 +282,7 @@ namespace DataQCLib
 
             if (BYPASS_MOD && !RX)
             {
-                WriteValueCB((short)((AF_BP) ? 2 : 1), 40562, false);
+                WriteValueCB(AF_BP ? 2 : 1, 40562, false);
             }
 
             // AirCleaner
@@ -314,14 +312,14 @@ namespace DataQCLib
 
                     if (CO2_TO_TEST)
                     {
-                        if (!GetRegisterValueReceived((ushort)System.Convert.ToInt32(m_sModbusAddress), 40055, ref uState))
+                        if (!GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40055, ref uState))
                         {
                             sStepID = "STEP_SET_QC_PARAM";
                             sFailureMessage = "Relecture registre état impossible";
                             return false;
                         }
 
-                        if (!GetRegisterValueReceived((ushort)System.Convert.ToInt32(m_sModbusAddress), 40101, ref uValForUnit) || !GetRegisterValueReceived((ushort)System.Convert.ToInt32(m_sModbusAddress), 40100, ref uValCust))
+                        if (!GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40101, ref uValForUnit) || !GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40100, ref uValCust))
                         {
                             sStepID = "STEP_SET_QC_PARAM";
                             sFailureMessage = "Relecture registre état impossible";
@@ -408,14 +406,14 @@ namespace DataQCLib
                 // Qмин/qмакс
                 if (!m_bAirCleaner && (CO2_TO_TEST || RH_TO_TEST || m_bPotentiometer))
                 {
-                    if (!GetRegisterValueReceived((ushort)System.Convert.ToInt32(m_sModbusAddress), 40055, ref uState))
+                    if (!GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40055, ref uState))
                     {
                         sStepID = "STEP_SET_QC_PARAM";
                         sFailureMessage = "Relecture registre état impossible";
                         return false;
                     }
 
-                    if (!GetRegisterValueReceived((ushort)System.Convert.ToInt32(m_sModbusAddress), 40101, ref uValForUnit) || !GetRegisterValueReceived((ushort)System.Convert.ToInt32(m_sModbusAddress), 40100, ref uValCust))
+                    if (!GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40101, ref uValForUnit) || !GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), 40100, ref uValCust))
                     {
                         sStepID = "STEP_SET_QC_PARAM";
                         sFailureMessage = "Relecture registre état impossible";
@@ -451,8 +449,8 @@ namespace DataQCLib
                     {
                         WriteValueCB(m_nVMinRH * 10, 40580, false);
                         WriteValueCB(m_nVMaxRH * 10, 40581, false);
-                        WriteValueCB((int)m_nMinRH, 40582, false);
-                        WriteValueCB((int)m_nMaxRH, 40583, false);
+                        WriteValueCB(m_nMinRH, 40582, false);
+                        WriteValueCB(m_nMaxRH, 40583, false);
                         if (!IsCommunicating()) return false;
                     }
 
@@ -562,7 +560,7 @@ namespace DataQCLib
                     // serial aborts with false before the model registers are written.
                     try
                     {
-                        nID = System.Convert.ToInt32(REC_SN);
+                        nID = Convert.ToInt32(REC_SN);
                     }
                     catch (FormatException ex)
                     {
@@ -580,13 +578,13 @@ namespace DataQCLib
                     WriteValueCB(nNumber, 49159, false);
 
                     // Имя вентустановки
-                    string str44004String = m_sUnitName;
+                    string str44004 = m_sUnitName;
                     string str44020 = "";
                     string str44030 = "";
 
                     // Collapses repeated spaces. This only affects the name used when no "
                     // <digit>" is found; the split below works on the original m_sUnitName.
-                    for (; str44004String.IndexOf("  ") >= 0; str44004String = str44004String.Replace("  ", " ")) ;
+                    for (; str44004.IndexOf("  ") >= 0; str44004 = str44004.Replace("  ", " ")) ;
 
                     // Splits the unit name at the first " <digit>", whichever digit it is. For
                     // example, "AHU X 450 HP 2" gives "AHU X", 450 and "HP 2". A non-numeric
@@ -600,7 +598,7 @@ namespace DataQCLib
                     {
                         int secondSpaceIndex = m_sUnitName.IndexOf(" ", startIndex + 1);
                         secondSpaceIndex = secondSpaceIndex < 0 ? m_sUnitName.Length : secondSpaceIndex;
-                        str44004String = m_sUnitName.Substring(0, startIndex);
+                        str44004 = m_sUnitName.Substring(0, startIndex);
                         str44020 = m_sUnitName.Substring(startIndex + 1, (secondSpaceIndex) - startIndex - 1);
                         str44030 = secondSpaceIndex < m_sUnitName.Length ? m_sUnitName.Substring(secondSpaceIndex + 1) : "";
                     }
@@ -610,15 +608,15 @@ namespace DataQCLib
                     ushort nStrNum = 0;
                     try
                     {
-                        nStrNum = System.Convert.ToUInt16(str44020);
+                        nStrNum = Convert.ToUInt16(str44020);
                     }
                     catch (FormatException)
                     {
                     }
 
-                    WriteTextToCB(str44004String, 44004, 8);
+                    WriteTextToCB(str44004, 44004, 8);
                     WriteValueCB(nStrNum, 44020, false);
-                    WriteTextToCB(str44030, (ushort)44030, (ushort)4);
+                    WriteTextToCB(str44030, 44030, 4);
                 }
 
                 // Fixed parameter set for the unit with REC_ID 884153. These writes are not
@@ -888,14 +886,14 @@ namespace DataQCLib
                 if (!m_mapRegisterToValueRestore.ContainsKey(nRegister))
                 {
                     m_mapRegisterToValueRestore.Add(nRegister, nValueToRestore);
-                    short nValue2 = -2;
+                    short nValueReceived = -2;
                     // With the 70000 marker, a value already received for this register replaces
                     // the marker at once; otherwise the marker stays until ReadDoneEvent fills it
                     // in.
                     if (nValueToRestore == 70000)
                     {
-                        if (GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), nRegister, ref nValue2))
-                            m_mapRegisterToValueRestore[nRegister] = (int)nValue2;
+                        if (GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), nRegister, ref nValueReceived))
+                            m_mapRegisterToValueRestore[nRegister] = nValueReceived;
                     }
                 }
                 // The cached received value is dropped after recording the original, so later
@@ -914,12 +912,12 @@ namespace DataQCLib
         /// </summary>
         public override void WriteRegistersAsynchronous()
         {
-            bool bStatusRestoreReceived = false;
-            for (short i = 0; !bStatusRestoreReceived && i < m_arRegistersToWrite.Count; i++)
-                bStatusRestoreReceived = m_mapRegisterToValueRestore.ContainsKey(m_arRegistersToWrite[i]) && m_mapRegisterToValueRestore[m_arRegistersToWrite[i]] == 70000;
+            bool bRestoreValueAwaited = false;
+            for (short i = 0; !bRestoreValueAwaited && i < m_arRegistersToWrite.Count; i++)
+                bRestoreValueAwaited = m_mapRegisterToValueRestore.ContainsKey(m_arRegistersToWrite[i]) && m_mapRegisterToValueRestore[m_arRegistersToWrite[i]] == 70000;
 
 
-            if (bStatusRestoreReceived)
+            if (bRestoreValueAwaited)
             {
                 ReadRegistersAsynchronous(0, 0);
                 return;
@@ -968,7 +966,7 @@ namespace DataQCLib
             }
 
             short nCondNum = 0;
-            short nLabelWoCostumer = 0;
+            short nLabelWoCustomer = 0;
 
             for (nCondNum = 0; nCondNum < arRows.Length; nCondNum++)
             {
@@ -977,12 +975,12 @@ namespace DataQCLib
                 {
                     break;
                 }
-                nLabelWoCostumer = (short)(arRows[nCondNum]["CLINUM"].ToString() == "0" ? nLabelWoCostumer + 1 : nLabelWoCostumer);
+                nLabelWoCustomer = (short)(arRows[nCondNum]["CLINUM"].ToString() == "0" ? nLabelWoCustomer + 1 : nLabelWoCustomer);
             }
 
             if (nCondNum >= arRows.Length)
             {
-                nCustomerInTable = (short)(nLabelWoCostumer == arRows.Length ? 0 : nCustomerInTable);
+                nCustomerInTable = (short)(nLabelWoCustomer == arRows.Length ? 0 : nCustomerInTable);
                 return "";
             }
 

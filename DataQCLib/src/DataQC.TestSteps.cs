@@ -2,13 +2,10 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Data;
 using System.Linq;
-using System.Windows.Forms;
 using System.IO;
 using System.Data.OleDb;
 using System.Data.SqlClient;
 using System;
-using ModbusLib;
-using System.Resources;
 using DataTACLib;
 
 namespace DataQCLib
@@ -21,8 +18,7 @@ namespace DataQCLib
             if (nOptionIndex >= m_dataOptionsAC.Rows.Count) return null;
             DataRow dataRow = m_dataOptionsAC.Rows[nOptionIndex];
             // Column 0 holds the option name, and columns 1 onward hold its values.
-            string s = dataRow.ItemArray.Length > 0 ? dataRow.ItemArray[0].ToString().Trim() : "";
-            return s;
+            return dataRow.ItemArray.Length > 0 ? dataRow.ItemArray[0].ToString().Trim() : "";
         }
 
         public List<string> GetOptionAC(short nOptionIndex)
@@ -163,7 +159,7 @@ namespace DataQCLib
                     // missing source leaves the destination's firmware files in place.
                     string sDirSource = dr[m_dataVS.Columns["Folder VS TACtouch"].Ordinal].ToString();
                     if (!Directory.Exists(sDirSource)) return "Source directory not found:" + sDirSource;
-                    foreach (FileInfo fi in files) System.IO.File.Delete(fi.FullName);
+                    foreach (FileInfo fi in files) File.Delete(fi.FullName);
                     DirectoryInfo diSource = new DirectoryInfo(sDirSource);
                     FileInfo[] filesSource = diSource.GetFiles(sExtension);
                     foreach (FileInfo fiSource in filesSource)
@@ -174,7 +170,7 @@ namespace DataQCLib
                         string sDestination = m_sDirDestVersionHMI + fiSource.Name;
                         try
                         {
-                            System.IO.File.Copy(sSource, sDestination, true);
+                            File.Copy(sSource, sDestination, true);
                         }
                         catch (UnauthorizedAccessException e)
                         {
@@ -628,8 +624,8 @@ namespace DataQCLib
         }
         public void UnforceBypass()
         {
-            // Releasing with 70001 marks the register for restore tracking. The forcing writes
-            // above pass 0 and do not mark it.
+            // Releasing with 70001 leaves the register out of restore tracking. The forcing writes
+            // above pass 0, so the first of them records 0 as the value to restore.
             WriteValueCB(0, 40223, false, 70001);
         }
 
@@ -648,7 +644,7 @@ namespace DataQCLib
 
         public bool SetPostheaterSetpoint(bool bSet)
         {
-            WriteValueCB(bSet ? 400 : 0, (ushort)40425, false, 70001);  // Setpoint to 40C or 0°C
+            WriteValueCB(bSet ? 400 : 0, 40425, false, 70001);  // Setpoint to 40C or 0°C
             return true;
         }
 
@@ -884,18 +880,18 @@ namespace DataQCLib
         {
             short nResponse = 0;
             // get back bypass and rotor speeds
-            List<KeyValuePair<ushort, int>> myList = m_mapRegisterToValueRestore.ToList();
-            for (short j = 0; j < myList.Count; j++)
+            List<KeyValuePair<ushort, int>> arRestoreEntries = m_mapRegisterToValueRestore.ToList();
+            for (short j = 0; j < arRestoreEntries.Count; j++)
             {
                 // Only entries whose stored value is 70000 or more are refreshed from the board.
-                // The writes here that pass 70001 as the last argument appear to register such an
+                // The WriteValueCB calls that pass 70000 as the last argument register such an
                 // entry, so the register's live value replaces the marker before the base class
                 // picks the next group to read. The loop stops at the first failed read, which
                 // leaves the later entries still holding the marker.
-                if (myList[j].Value < 70000) continue;
-                if (!GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), myList[j].Key, ref nResponse))
+                if (arRestoreEntries[j].Value < 70000) continue;
+                if (!GetRegisterValueReceived((ushort)Convert.ToInt32(m_sModbusAddress), arRestoreEntries[j].Key, ref nResponse))
                     break;
-                m_mapRegisterToValueRestore[myList[j].Key] = nResponse;
+                m_mapRegisterToValueRestore[arRestoreEntries[j].Key] = nResponse;
             }
 
             // The restore map must be refreshed before this call, because the base selection runs

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.IO;
 using System.Data;
 using System.Data.OleDb;
@@ -9,7 +8,6 @@ using System.Threading;
 using System.Data.SqlClient;
 using DataTACLib;
 using ModbusLib;
-using ZalleTo;
 
 namespace DataQCLib
 {
@@ -236,7 +234,7 @@ namespace DataQCLib
                     nRtn = formMessage.RESULT;
                     // Reset Counter Board due to a message (end of the message)
                     if (bResetCB && nRtn == 0)
-                        DoReset((short)1);
+                        DoReset(1);
                 }
                 return nRtn;
             }
@@ -272,10 +270,10 @@ namespace DataQCLib
             // The UDL file is opened through OLE DB only to read its server and database names;
             // the SQL connection uses the QC credentials instead.
             connectionUDL = new OleDbConnection(string.Format("File Name= {0}", m_sUdl_dbEDNAQC));
-            SqlConnection connectionODBC = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};", connectionUDL.DataSource, connectionUDL.Database, m_gDB_QC_User, m_gDB_QC_Pswd));
+            SqlConnection connectionSQL = new SqlConnection(string.Format("Server={0};Database={1};User ID={2};Password={3};", connectionUDL.DataSource, connectionUDL.Database, m_gDB_QC_User, m_gDB_QC_Pswd));
             try
             {
-                connectionODBC.Open();
+                connectionSQL.Open();
             }
             catch (SqlException e)
             {
@@ -302,12 +300,11 @@ namespace DataQCLib
             {
                 ShowMessage(e.Message);
                 // If reading fails, nothing is run and the file is kept.
-                connectionODBC.Close();
+                connectionSQL.Close();
                 return;
             }
-            SqlCommand command = new SqlCommand(sQuerry, connectionODBC);
-            // From DataTAC
-            ExecuteQuerrySafe(connectionODBC, command);
+            SqlCommand command = new SqlCommand(sQuerry, connectionSQL);
+            ExecuteQuerrySafe(connectionSQL, command);
             File.Delete(sFile);
         }
 
